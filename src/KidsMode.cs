@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class KidsMode : MonoBehaviour
+{
+    void Awake()
+    {
+        gameObject.SetActive(false);
+    }
+}
