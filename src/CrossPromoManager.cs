@@ -9,6 +9,7 @@ public class CrossPromoManager : MonoBehaviour {
 	public static CrossPromoManager instance;
 	public Image plate;
 	public string ID = "snoring";
+	public string urlPromo = "https://promo.example/promo/CROSS_PROMO.json";
 
 	private string urlTexture;
 	private string urlLink;
@@ -66,7 +67,7 @@ public class CrossPromoManager : MonoBehaviour {
 	}
 
 	IEnumerator Load () {
-		WWW wwwGlob = new WWW ("https://promo.example/promo/CROSS_PROMO.json");
+		WWW wwwGlob = new WWW (urlPromo);
 		yield return wwwGlob;
 
 		if (wwwGlob.isDone) {

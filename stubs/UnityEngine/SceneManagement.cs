@@ -37,6 +37,9 @@ namespace UnityEngine.SceneManagement
             return new Scene(Engine.scenes.LastOrDefault(s => s.name == name)?.handle ?? 0);
         }
 
+        public static int sceneCount { get { return Engine.scenes.Count; } }
+        public static Scene GetSceneAt(int index) { return new Scene(Engine.scenes[index].handle); }
+
         public static Scene GetActiveScene() { return new Scene(Engine.activeHandle); }
 
         public static bool SetActiveScene(Scene scene)

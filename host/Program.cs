@@ -1,0 +1,116 @@
+// The start: does Unity's part and no more. It keeps PlayerPrefs in a file, loads the Preloader
+// scene as a phone starts the game, then reads one command a line and runs frames until the game
+// is idle. Commands: tap OBJECT, call OBJECT METHOD [ARG], touch OBJECT, swipe left|right,
+// key Escape, wait SECONDS, pause, resume, screen, quit.
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        PlayerPrefs.UseFile(args.Length > 0 ? args[0] : "game.prefs");
+        Start();
+        string line;
+        while (!Application.quitRequested && (line = Console.ReadLine()) != null)
+        {
+            if (line.Trim() == "quit") break;
+            Commands.Run(line);
+        }
+        PlayerPrefs.Save();
+    }
+
+    /// <summary>Registers the scenes and starts the game from its first scene.</summary>
+    public static void Start()
+    {
+        Scenes.Register();
+        SceneManager.LoadScene("Preloader");
+        Engine.RunUntilIdle(Scenes.Tweening);
+    }
+}
+
+public static class Commands
+{
+    public static void Run(string line)
+    {
+        var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return;
+        Console.WriteLine("> " + line.Trim());
+        string target = words.Length > 1 ? words[1] : "";
+        switch (words[0])
+        {
+            case "tap": Tap(target); break;
+            case "call": Call(target, words.ElementAtOrDefault(2), words.ElementAtOrDefault(3)); break;
+            case "touch": Touch(target); break;
+            case "swipe":
+                float from = Screen.width * 0.8f, to = Screen.width * 0.1f;
+                if (target == "right") (from, to) = (to, from);
+                EasyTouch.Swipe(new Vector2(from, Screen.height / 2), new Vector2(to, Screen.height / 2));
+                break;
+            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), target, true)); break;
+            case "wait": Engine.RunFor(float.Parse(target, System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "pause": Engine.Broadcast("OnApplicationPause", true); break;
+            case "resume": Engine.Broadcast("OnApplicationPause", false); break;
+            case "screen": PrintScreen(); return;
+            default: Console.WriteLine("unknown command: " + words[0]); return;
+        }
+        Engine.RunUntilIdle(Scenes.Tweening);
+    }
+
+    static GameObject Find(string name)
+    {
+        var found = GameObject.Find(name);
+        if (found == null) Console.WriteLine("no active object " + name);
+        return found;
+    }
+
+    static void Tap(string name)
+    {
+        var button = Find(name)?.GetComponent<Button>();
+        if (button == null) return;
+        if (button.interactable) button.onClick.Invoke();
+        else Console.WriteLine(name + " is not interactable");
+    }
+
+    static void Call(string name, string method, string arg)
+    {
+        var g = Find(name);
+        if (g == null || method == null) return;
+        var target = g.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance) != null);
+        if (target == null) { Console.WriteLine(name + " has no " + method); return; }
+        var m = target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance);
+        var ps = m.GetParameters();
+        object value = ps.Length == 0 ? null : arg == null ? ps[0].DefaultValue
+            : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+        Engine.Call(target, method, value);
+    }
+
+    static void Touch(string name)
+    {
+        Find(name)?.SendMessage("OnMouseDown");
+    }
+
+    /// <summary>Prints the menus on scene and their active texts.</summary>
+    static void PrintScreen()
+    {
+        var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name);
+        Console.WriteLine("-- screen: timeScale " + Time.timeScale + ", scenes " + string.Join(", ", scenes));
+        foreach (var menu in UnityEngine.Object.FindObjectsOfType<Menu>())
+        {
+            Console.WriteLine("[" + menu.name + "]");
+            foreach (var text in menu.GetComponentsInChildren<Text>().Where(t => t.gameObject.activeInHierarchy && t.text != ""))
+                Console.WriteLine("  " + Path(text.transform, menu.transform) + ": " + text.text);
+        }
+        var award = UnityEngine.Object.FindObjectOfType<AwardGUI>();
+        if (award != null) Console.WriteLine("[AwardGUI] " + award.header.text + ": " + award.awardName.text);
+    }
+
+    static string Path(Transform t, Transform root)
+    {
+        return t == root ? t.name : Path(t.parent, root) + "/" + t.name;
+    }
+}

@@ -1,0 +1,456 @@
+// The host's scenes: what the Unity editor's scenes and inspector would hold for the game's scripts.
+// Preloader, Game (every manager and menu), Cartoon_<stage> and one level layout for every
+// Level_<stage>_<level>. Fill gives a component's unset GameObject, Text, Image... fields blank
+// child objects named after the field; lists, links and settings are set by hand.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using SimpleTween;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public static void Register()
+    {
+        Engine.AddScene("Preloader", _ => Preloader());
+        Engine.AddScene("Game", _ => Game());
+        Engine.AddScene("Cartoon_*", _ => Cartoon());
+        Engine.AddScene("Level_*_*", _ => Level());
+    }
+
+    /// <summary>Busy while a SimpleTween or an iTween runs, besides what the engine knows.</summary>
+    public static bool Tweening()
+    {
+        var tweener = UnityEngine.Object.FindObjectOfType<SimpleTweener>();
+        return UnityEngine.Object.FindObjectsOfType<iTween>().Length > 0 || (tweener != null && tweener.tweens.Count > 0);
+    }
+
+    // ---- helpers ----
+
+    static GameObject Obj(string name, Transform parent = null, float x = 0, float y = 0)
+    {
+        var g = new GameObject(name);
+        if (parent != null) g.transform.SetParent(parent, false);
+        g.transform.localPosition = new Vector3(x, y, 0);
+        return g;
+    }
+
+    static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        return Obj(name, parent).AddComponent<T>();
+    }
+
+    static T Fill<T>(T c, params string[] skip) where T : Component
+    {
+        for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+            {
+                if (f.IsDefined(typeof(HideInInspector)) || f.GetValue(c) as UnityEngine.Object != null || skip.Contains(f.Name)) continue;
+                if (f.FieldType == typeof(Animator))
+                    f.SetValue(c, f.Name == "ani" || f.Name == "animator" ? c.GetComponent<Animator>() ?? c.gameObject.AddComponent<Animator>() : Add<Animator>(f.Name, c.transform));
+                else if (f.FieldType == typeof(GameObject))
+                    f.SetValue(c, Obj(f.Name, c.transform));
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Namespace != null && f.FieldType.Namespace.StartsWith("UnityEngine"))
+                    f.SetValue(c, Obj(f.Name, c.transform).AddComponent(f.FieldType));
+            }
+        return c;
+    }
+
+    static Button Click(GameObject g, UnityAction onClick)
+    {
+        var b = g.GetComponent<Button>() ?? g.AddComponent<Button>();
+        b.onClick.AddListener(onClick);
+        return b;
+    }
+
+    static GameObject Prefab(string name)
+    {
+        return Engine.Prefab(() => new GameObject(name));
+    }
+
+    static Sprite Art(string name)
+    {
+        return Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)).Named(name);
+    }
+
+    static Sprite Named(this Sprite s, string name) { s.name = name; return s; }
+
+    static List<Sprite> Cookies() { return Enumerable.Range(1, 5).Select(i => Art("cookie_" + i)).ToList(); }
+
+    static T MenuOf<T>(Transform canvas, string name = null) where T : Menu
+    {
+        var menu = Fill(Add<T>(name ?? typeof(T).Name, canvas));
+        var ani = menu.GetComponent<Animator>() ?? menu.gameObject.AddComponent<Animator>();
+        if (typeof(T).GetMethod("A_Hide") != null) ani.AddEvent(1, "A_Hide");
+        return menu;
+    }
+
+    static SoundButton SoundButtonOf(Transform parent)
+    {
+        return Fill(Add<SoundButton>("SoundButton", parent));
+    }
+
+    // ---- Preloader ----
+
+    static void Preloader()
+    {
+        var preloader = Fill(Add<Preloader>("Preloader"));
+        preloader.gameObject.AddComponent<Animator>();
+        preloader.sceneToLoad = "Game";
+        Add<Text>("Text", Obj("Image", preloader.transform).transform);
+        var script = Fill(Add<PreloaderScript>("PreloaderScript"));
+        script.loading.AddComponent<Text>();
+        script.dots.SetActive(false);
+        script.loading.SetActive(false);
+    }
+
+    // ---- Game ----
+
+    static void Game()
+    {
+        var gm = Add<GameManager>("GameManager");
+        gm.enableAnalytics = true;
+        gm.countOfStartBoosters = 3;
+        gm.countOfBoosters_Pack1 = 3;
+        gm.countOfBoosters_Pack2 = 10;
+        gm.price_countOfBoosters_Pack1 = 100;
+        gm.price_countOfBoosters_Pack2 = 250;
+        gm.countOfEnergy = 5;
+        gm.timeToRestoreEnergy = 20;
+        gm.incraseTimerOfAds = 30;
+        gm.timeAdsVideo = 30;
+        gm.timeAdsVideo2 = 30;
+        gm.timeAdsCoins = 60;
+        gm.packOfCoins1 = 500;
+        gm.packOfCoins2 = 2000;
+        gm.packOfFreeCoins = 50;
+        gm.priceOfEnergy = 100;
+        gm.priceOfSkipLevel = 50;
+        gm.priceOfUnlockStage = 300;
+        gm.starsForOpenStage = new List<int> { 0, 30, 60, 90, 120 };
+        gm.version = "1.0";
+
+        var mm = Add<MenuManager>("MenuManager");
+        var canvas = Obj("Canvas").transform;
+        gm.mainCanvas = canvas.gameObject.AddComponent<CanvasScaler>();
+        gm.mainCanvas.referenceResolution = new Vector2(900, 1600);
+        mm.canvas = canvas.gameObject;
+
+        var loc = Add<LocalisationManager>("LocalisationManager");
+        loc.defaultFont = new Font("Default");
+
+        var sound = Add<SoundManager>("SoundManager");
+        var mixer = new AudioMixer { name = "Mixer" };
+        sound.MusicAudioMixerGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
+        sound.SoundsAudioMixerGroup = new AudioMixerGroup { name = "Sounds", audioMixer = mixer };
+        sound.SoundFX1AudioMixerGroup = new AudioMixerGroup { name = "FX1", audioMixer = mixer };
+        sound.SoundFX2AudioMixerGroup = new AudioMixerGroup { name = "FX2", audioMixer = mixer };
+        sound.SoundFXUIAudioMixerGroup = new AudioMixerGroup { name = "UI", audioMixer = mixer };
+        sound.sounds = new[] { "musicMenu", "musicGame", "button_1", "button_2", "cookie", "elevator", "portal", "tapByOther",
+            "jennyDead", "candy_1", "candy_2", "candy_3", "MoveOut", "elevator_loop", "elevator_loop_2", "portal_loop" }
+            .Select(n => AudioClip.Create(n, n.StartsWith("music") ? 44100 * 60 : 44100, 1, 44100, false)).ToArray();
+
+        var ads = Add<AdsManager>("AdsManager");
+        ads.next = new UnityEvent(); ads.next.AddListener(gm.ads_Next);
+        ads.restart = new UnityEvent(); ads.restart.AddListener(gm.ads_Restart);
+        ads.exit = new UnityEvent(); ads.exit.AddListener(gm.ads_Exit);
+        ads.noVideoAds = new UnityEvent(); ads.noVideoAds.AddListener(gm.NoVideo);
+        ads.showHalfShutter = new UnityEvent(); ads.showHalfShutter.AddListener(gm.ShowHalfShutter);
+        ads.hideHalfShutter = new UnityEvent(); ads.hideHalfShutter.AddListener(gm.HideHalfShutter);
+        var skip = new AdsGiftMap.AdsGiftEntry { Name = "skip", giftEvent = new UnityEvent(), badGiftEvent = new UnityEvent() };
+        skip.giftEvent.AddListener(gm.SkipLevel);
+        ads.rewardedItem = new[] { skip };
+
+        Add<AnalyticsManager>("AnalyticsManager");
+        var social = Add<SocialManager>("SocialManager");
+        social.achievements = new[]
+        {
+            ("pop1", "First Pop", 1), ("pop2", "Popper", 50), ("pop3", "Pop Master", 500), ("world1", "Tale 1 Hero", 1),
+            ("world2", "Tale 2 Hero", 1), ("world3", "Tale 3 Hero", 1), ("world4", "Tale 4 Hero", 1), ("world5", "Tale 5 Hero", 1),
+            ("Pupil", "Pupil", 1), ("Yoggi", "Yoggi", 1), ("Dogged", "Dogged", 1), ("WakeUp", "Wake Up!", 1),
+            ("MadHat", "Mad Hat", 1), ("Follower", "Follower", 1),
+        }.Select(a => new AchievementMap.AchievementEntry { Name = a.Item1, localName = a.Item2, countOfSteps = a.Item3, localImage = Art(a.Item1) }).ToArray();
+
+        var links = Add<LinksManager>("LinksManager");
+        links.idGame_android = "com.samplestudio.junior";
+        links.id_game_2_android = "com.samplestudio.junior2";
+        Add<CountSystem>("CountSystem");
+        Add<EnergyTimer>("EnergyTimer");
+        Add<TimerCoins>("TimerCoins");
+        Add<TimerVideo>("TimerVideo");
+        Add<TimerVideoTrick>("TimerVideoTrick");
+        var notifications = Add<LocalNotification>("LocalNotification");
+        notifications.notifications = new[]
+        {
+            new TimerMap.TimerEntry { unit = TimerMap.TimerEntry.Unit.Hour, time = 8, title = "Energy is full", descriptions = "Junior is ready to play again!" },
+            new TimerMap.TimerEntry { unit = TimerMap.TimerEntry.Unit.Day, time = 2, title = "Senior is sleeping", descriptions = "Come back and wake him up!" },
+        };
+        Add<FirebaseManager>("FirebaseManager");
+        var promo = Fill(Add<CrossPromoManager>("CrossPromoManager", canvas));
+        promo.gameObject.AddComponent<Animator>().AddEvent(2, "a_Hide");
+        promo.urlPromo = Environment.GetEnvironmentVariable("PROMO_URL") ?? new Uri(Path.Combine(AppContext.BaseDirectory, "Resources", "CROSS_PROMO.json")).AbsoluteUri;
+        var background = Add<Background>("Background");
+        background.backgrounds = Enumerable.Range(0, 6).Select(i => Obj("Background" + i, background.transform)).ToList();
+        Add<StoreManager>("StoreManager");
+        Add<Screenshoter>("Screenshoter");
+        Add<ReadJson>("ReadJson");
+
+        Menus(mm, canvas);
+
+        mm.shutter = Fill(Add<Shutter>("Shutter", canvas));
+        mm.shutter.gameObject.AddComponent<CanvasGroup>();
+        mm.awardGUI = Fill(Add<AwardGUI>("AwardGUI", canvas));
+        mm.awardGUI.ani.AddEvent(1, "A_Hide");
+        mm.awardGUI.gameObject.SetActive(false);
+    }
+
+    static void Menus(MenuManager mm, Transform canvas)
+    {
+        var main = MenuOf<MainMenu>(canvas);
+        main.soundButton = SoundButtonOf(main.transform);
+        Obj("ButtonFacebook", main.transform);
+        Obj("ButtonRate", main.transform);
+        Add<LocalisedText>("ButtonPlay", main.transform).ID = "play";
+        main.GetComponentInChildren<LocalisedText>().gameObject.AddComponent<Text>();
+        mm.mainMenu = main;
+
+        mm.gdprMenu = MenuOf<GDPRMenu>(canvas);
+
+        var settings = MenuOf<SettingsMenu>(canvas);
+        (settings.SL_quiality.minValue, settings.SL_quiality.maxValue) = (0, 5);
+        (settings.SL_currentFPS.minValue, settings.SL_currentFPS.maxValue) = (30, 60);
+        (settings.SL_sizeOfScreen.minValue, settings.SL_sizeOfScreen.maxValue) = (50, 100);
+        settings.SL_quiality.onValueChanged.AddListener(v => settings.SL_Quality(settings.SL_quiality));
+        settings.SL_currentFPS.onValueChanged.AddListener(v => settings.SL_FPS(settings.SL_currentFPS));
+        settings.SL_sizeOfScreen.onValueChanged.AddListener(v => settings.SL_SizeOfScreen(settings.SL_sizeOfScreen));
+        mm.settingsMenu = settings;
+
+        var gameSettings = MenuOf<GameSettingsMenu>(canvas);
+        gameSettings.soundButton = SoundButtonOf(gameSettings.transform);
+        var plate = Obj("Plate", Obj("Plate", gameSettings.transform).transform).transform;
+        Add<LocalisationButton>("Value", Obj("Language", plate).transform).gameObject.AddComponent<Text>();
+        Obj("ButtonCredits", plate);
+        mm.gameSettingsMenu = gameSettings;
+
+        mm.creditsMenu = MenuOf<CreditsMenu>(canvas);
+        mm.quitMenu = MenuOf<QuitMenu>(canvas);
+        mm.resetMenu = MenuOf<ResetMenu>(canvas);
+        mm.stageMenu = StageMenu(canvas);
+        var levels = Enumerable.Range(1, 5).Select(stage => LevelsMenu(canvas, stage)).ToList();
+        (mm.levels1Menu, mm.levels2Menu, mm.levels3Menu, mm.levels4Menu, mm.levels5Menu) = (levels[0], levels[1], levels[2], levels[3], levels[4]);
+
+        var shop = MenuOf<ShopMenu>(canvas);
+        shop.buttonAds.AddComponent<Button>();
+        shop.freeCoins.AddComponent<Button>();
+        mm.shopMenu = shop;
+
+        var inform = MenuOf<InformMenu>(canvas);
+        inform.info.text = "No video is available now. Please try again later.";
+        inform.buttonOk.text = "OK";
+        mm.informMenu = inform;
+
+        var hud = MenuOf<HUDMenu>(canvas);
+        hud.countOfCoins.text = "0";
+        mm.HUDMenu = hud;
+
+        var energy = MenuOf<EnergyMenu>(canvas);
+        energy.paidCoins.AddComponent<Button>();
+        energy.freeCoins.AddComponent<Button>();
+        mm.energyMenu = energy;
+
+        var boosters = MenuOf<BoostersMenu>(canvas);
+        boosters.freeCoins.AddComponent<Button>();
+        mm.boostersMenu = boosters;
+
+        var removeAds = MenuOf<RemoveAdsMenu>(canvas);
+        removeAds.buttonAds.AddComponent<Button>();
+        removeAds.freeCoins.AddComponent<Button>();
+        mm.removeAdsMenu = removeAds;
+
+        mm.newBoostersMenu = MenuOf<NewBoosterMenu>(canvas);
+
+        var game = MenuOf<GameMenu>(canvas);
+        game.cookies = Cookies();
+        game.iconCookieUp.AddComponent<Image>();
+        game.iconCookieDown.AddComponent<Image>();
+        mm.gameMenu = game;
+
+        var cartoon = MenuOf<CartoonMenu>(canvas);
+        cartoon.ani.AddEvent(0, "ShowText");
+        mm.cartoonMenu = cartoon;
+
+        var pause = MenuOf<PauseMenu>(canvas);
+        pause.soundButton = SoundButtonOf(pause.transform);
+        mm.pauseMenu = pause;
+
+        mm.rateMenu = MenuOf<RateMenu>(canvas);
+        var feedback = MenuOf<FeedbackMenu>(canvas);
+        feedback.minutesBeforeAutoShow = 3;
+        mm.feedbackMenu = feedback;
+        mm.awardsMenu = MenuOf<AwardsMenu>(canvas);
+        mm.notificationMenu = MenuOf<NotificationMenu>(canvas);
+        mm.debugMenu = MenuOf<DebugMenu>(canvas);
+        mm.deductEnergyMenu = MenuOf<DeductEnergyMenu>(canvas);
+        var addItems = MenuOf<AddItemsMenu>(canvas);
+        addItems.textIcon.AddComponent<Text>();
+        mm.addItemsMenu = addItems;
+        var unlock = MenuOf<UnlockTaleMenu>(canvas);
+        unlock.freeCoins.AddComponent<Button>();
+        mm.unblockTaleMenu = unlock;
+        mm.processingMenu = MenuOf<ProcessingMenu>(canvas);
+        mm.skipLevelMenu = MenuOf<SkipLevelMenu>(canvas);
+        mm.winMenu = WinMenu(canvas, hud);
+    }
+
+    static StageMenu StageMenu(Transform canvas)
+    {
+        var menu = MenuOf<StageMenu>(canvas);
+        menu.stageMenu.name = "Pages";
+        for (int i = 0; i < 6; i++)
+        {
+            int stage = i + 1;
+            var toggle = Add<BToggle>("Toggle" + stage, menu.transform);
+            toggle.toggle = Obj("On", toggle.transform);
+            Click(toggle.gameObject, () => menu.BT_Toggle(stage - 1));
+            menu.toggles.Add(toggle.gameObject);
+
+            var page = Fill(Add<Stage>("Stage" + stage, menu.stageMenu.transform));
+            page.transform.localPosition = new Vector3(menu.WW * i, 0, 0);
+            page.gameObject.AddComponent<Image>();
+            menu.stages.Add(page.gameObject);
+            Click(page.gameObject, () => menu.BT_Stage(stage));
+            page.locker.AddComponent<Animator>();
+            if (stage >= 2 && stage <= 5) Click(page.buttonShop, () => menu.BT_UnlockTale(stage));
+            page.Header.text = stage <= 5 ? "Tale " + stage : "Junior 2";
+        }
+        Click(menu.leftButton, menu.BT_Left);
+        Click(menu.rightButton, menu.BT_Right);
+        var swipe = menu.gameObject.AddComponent<SwipeStageMenu>();
+        swipe.scriptMenu = menu;
+        swipe.menus = menu.stageMenu;
+        (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (new UnityEvent(), new UnityEvent(), new UnityEvent());
+        swipe.doTween.AddListener(menu.DoTween);
+        swipe.BT_Right.AddListener(menu.BT_Right);
+        swipe.BT_Left.AddListener(menu.BT_Left);
+        return menu;
+    }
+
+    static LevelsMenu LevelsMenu(Transform canvas, int stage)
+    {
+        var menu = MenuOf<LevelsMenu>(canvas, "Levels" + stage + "Menu");
+        menu.stage = stage;
+        menu.levelsMenu.name = "Pages";
+        int pages = stage == 1 ? 1 : 2;
+        for (int p = 0; p < pages; p++)
+        {
+            int page = p;
+            var toggle = Add<BToggle>("Toggle" + (p + 1), menu.transform);
+            toggle.toggle = Obj("On", toggle.transform);
+            Click(toggle.gameObject, () => menu.BT_Toggle(page));
+            menu.toggles.Add(toggle.gameObject);
+            var plate = Obj("Page" + (p + 1), menu.levelsMenu.transform, menu.WW * p);
+            menu.levelPlates.Add(plate);
+            for (int level = 1; level <= 15; level++)
+            {
+                var button = Fill(Add<LevelButton>("Level" + level, plate.transform));
+                button.levelText.AddComponent<Text>();
+                Click(button.gameObject, button.BT_StartLevel);
+            }
+        }
+        Click(menu.leftButton, menu.BT_Left);
+        Click(menu.rightButton, menu.BT_Right);
+        var swipe = menu.gameObject.AddComponent<SwipeLevelsMenu>();
+        swipe.scriptMenu = menu;
+        swipe.menus = menu.levelsMenu;
+        (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (new UnityEvent(), new UnityEvent(), new UnityEvent());
+        swipe.doTween.AddListener(menu.DoTween);
+        swipe.BT_Right.AddListener(menu.BT_Right);
+        swipe.BT_Left.AddListener(menu.BT_Left);
+        return menu;
+    }
+
+    static WinMenu WinMenu(Transform canvas, HUDMenu hud)
+    {
+        var menu = Fill(Add<WinMenu>("WinMenu", canvas), "burst_fx", "coinAnimation");
+        menu.ani.AddEvent(0, "ShowStars", 1).AddEvent(0, "ShowStars", 2).AddEvent(0, "ShowStars", 3).AddEvent(0, "DoCoinAnimation");
+        menu.burst_fx = Prefab("StarBurst");
+        Obj("PlateMoreGames", menu.transform);
+        var coins = Add<CoinsAnimation>("CoinsAnimation", menu.transform);
+        coins.moveToObject = hud.countOfCoins.gameObject;
+        for (int i = 0; i < 10; i++)
+        {
+            var coin = Add<Coin>("Coin" + (i + 1), coins.transform);
+            coin.gameObject.AddComponent<Image>();
+            coins.coins.Add(coin.gameObject);
+        }
+        menu.coinAnimation = coins;
+        return menu;
+    }
+
+    // ---- Cartoon_<stage> ----
+
+    static void Cartoon()
+    {
+        var cartoon = Add<Cartoon>("Cartoon");
+        Add<CartoonJunior>("CartoonJunior", cartoon.transform);
+    }
+
+    // ---- Level_<stage>_<level> ----
+
+    static void Level()
+    {
+        var camera = Obj("Main Camera", null, 0, 0);
+        camera.tag = "MainCamera";
+        var universe = Add<Universe>("Universe");
+        universe.mainCamera = camera.AddComponent<Camera>();
+        camera.AddComponent<LevelCamera>();
+        Add<CountOfPops>("CountOfPops").countOfPop = 1;
+
+        var senior = Fill(Add<Senior>("Senior", null));
+        senior.transform.localPosition = new Vector3(0, -3, 0);
+        senior.gameObject.AddComponent<CheckStates>();
+        senior.animator.AddEvent(3, "DoWin");
+        senior.senior.AddComponent<BoxCollider2D>().size = new Vector2(2, 1);
+
+        var monster = Fill(Add<Monster>("Monster"), "burst_fx", "tutorial");
+        monster.transform.localPosition = new Vector3(0, 2, 0);
+        monster.animator.AddEvent(3, "DoCloud");
+        monster.burst_fx = Prefab("Cloud");
+        monster.iceMaterial = new PhysicsMaterial2D { name = "Ice", friction = 0 };
+        monster.dynamicMaterial = new PhysicsMaterial2D { name = "Dynamic" };
+        monster.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+        monster.gameObject.AddComponent<BoxCollider2D>();
+
+        var junior = Fill(Add<Junior>("Junior"), "burstWings_fx", "tutorial");
+        junior.transform.localPosition = new Vector3(0, 3, 0);
+        junior.gameObject.AddComponent<CheckStates>();
+        junior.animator.AddEvent(-1, "DoLose");
+        junior.burstWings_fx = Prefab("Wings");
+        junior.gameObject.AddComponent<Rigidbody2D>();
+        junior.gameObject.AddComponent<BoxCollider2D>();
+
+        var cookie = Fill(Add<Cookie>("Cookie"));
+        cookie.transform.localPosition = new Vector3(0, 0, 0);
+        cookie.cookies = Cookies();
+        cookie.gameObject.AddComponent<SpriteRenderer>();
+        cookie.gameObject.AddComponent<MoveObjectByPoints>();
+        cookie.gameObject.AddComponent<Rigidbody2D>().isKinematic = true;
+        var trigger = cookie.gameObject.AddComponent<CircleCollider2D>();
+        (trigger.radius, trigger.isTrigger) = (0.3f, true);
+
+        var deadLine = Add<DeadLine>("DeadLine");
+        deadLine.transform.localPosition = new Vector3(0, -8, 0);
+        deadLine.gameObject.AddComponent<SpriteRenderer>();
+        var line = deadLine.gameObject.AddComponent<BoxCollider2D>();
+        (line.size, line.isTrigger) = (new Vector2(40, 2), true);
+
+        var spike = Add<Spike>("Spike");
+        spike.transform.localPosition = new Vector3(5, -3, 0);
+        spike.gameObject.AddComponent<BoxCollider2D>();
+    }
+}
