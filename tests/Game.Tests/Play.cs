@@ -43,5 +43,15 @@ public static class Play
     public static GameObject Obj(string name) { return GameObject.Find(name); }
     public static MenuManager Menus { get { return MenuManager.instance; } }
 
+    /// <summary>What the game logs (Debug.Log) while the action runs.</summary>
+    public static string Log(System.Action action)
+    {
+        var before = System.Console.Out;
+        var log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try { action(); } finally { System.Console.SetOut(before); }
+        return log.ToString();
+    }
+
     public static void NoErrors() { Assert.Equal(new List<string>(), Engine.Errors); }
 }
