@@ -104,6 +104,8 @@ public static class Commands
             Console.WriteLine("[" + menu.name + "]");
             foreach (var text in menu.GetComponentsInChildren<Text>().Where(t => t.gameObject.activeInHierarchy && t.text != ""))
                 Console.WriteLine("  " + Path(text.transform, menu.transform) + ": " + text.text);
+            foreach (var ani in menu.GetComponentsInChildren<Animator>().Where(a => a.gameObject != menu.gameObject && a.GetInteger("state") != 0))
+                Console.WriteLine("  " + Path(ani.transform, menu.transform) + ": state " + ani.GetInteger("state"));
         }
         var award = UnityEngine.Object.FindObjectOfType<AwardGUI>();
         if (award != null) Console.WriteLine("[AwardGUI] " + award.header.text + ": " + award.awardName.text);

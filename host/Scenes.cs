@@ -359,6 +359,11 @@ public static class Scenes
             {
                 var button = Fill(Add<LevelButton>("Level" + level, plate.transform));
                 button.levelText.AddComponent<Text>();
+                foreach (var star in new[] { button.star1, button.star2, button.star3 })
+                {
+                    star.transform.SetParent(button.plateStars.transform, false);
+                    star.AddComponent<Text>().text = "*";
+                }
                 Click(button.gameObject, button.BT_StartLevel);
             }
         }

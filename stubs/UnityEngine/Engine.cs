@@ -431,12 +431,18 @@ namespace UnityEngine
                 : !(c.wait is CustomYieldInstruction) || !((CustomYieldInstruction)c.wait).keepWaiting));
         }
 
-        /// <summary>Runs frames until nothing is under way (and extra says so) or the time is up.</summary>
+        /// <summary>
+        /// Runs frames until nothing has been under way (nor extra says so) for a quarter of a
+        /// second, as a flag set now is read by the next frames; or until the time is up.
+        /// </summary>
         public static void RunUntilIdle(Func<bool> extra = null, float maxSeconds = 30f)
         {
-            int frames = (int)(maxSeconds / FrameTime);
-            do { Frame(); }
-            while (--frames > 0 && !Application.quitRequested && (Busy() || (extra != null && extra())));
+            int frames = (int)(maxSeconds / FrameTime), quiet = 0;
+            while (frames-- > 0 && quiet < 15 && !Application.quitRequested)
+            {
+                Frame();
+                quiet = Busy() || (extra != null && extra()) ? 0 : quiet + 1;
+            }
         }
 
         public static void RunFor(float seconds)
