@@ -113,6 +113,18 @@ public static class Scenes
 
     static void Game()
     {
+        // SoundManager first: it loads the sound choice in Start, before the main menu shows its button.
+        var sound = Add<SoundManager>("SoundManager");
+        var mixer = new AudioMixer { name = "Mixer" };
+        sound.MusicAudioMixerGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
+        sound.SoundsAudioMixerGroup = new AudioMixerGroup { name = "Sounds", audioMixer = mixer };
+        sound.SoundFX1AudioMixerGroup = new AudioMixerGroup { name = "FX1", audioMixer = mixer };
+        sound.SoundFX2AudioMixerGroup = new AudioMixerGroup { name = "FX2", audioMixer = mixer };
+        sound.SoundFXUIAudioMixerGroup = new AudioMixerGroup { name = "UI", audioMixer = mixer };
+        sound.sounds = new[] { "musicMenu", "musicGame", "button_1", "button_2", "cookie", "elevator", "portal", "tapByOther",
+            "jennyDead", "candy_1", "candy_2", "candy_3", "MoveOut", "elevator_loop", "elevator_loop_2", "portal_loop" }
+            .Select(n => AudioClip.Create(n, n.StartsWith("music") ? 44100 * 60 : 44100, 1, 44100, false)).ToArray();
+
         var gm = Add<GameManager>("GameManager");
         gm.enableAnalytics = true;
         gm.countOfStartBoosters = 3;
@@ -143,17 +155,6 @@ public static class Scenes
 
         var loc = Add<LocalisationManager>("LocalisationManager");
         loc.defaultFont = new Font("Default");
-
-        var sound = Add<SoundManager>("SoundManager");
-        var mixer = new AudioMixer { name = "Mixer" };
-        sound.MusicAudioMixerGroup = new AudioMixerGroup { name = "Music", audioMixer = mixer };
-        sound.SoundsAudioMixerGroup = new AudioMixerGroup { name = "Sounds", audioMixer = mixer };
-        sound.SoundFX1AudioMixerGroup = new AudioMixerGroup { name = "FX1", audioMixer = mixer };
-        sound.SoundFX2AudioMixerGroup = new AudioMixerGroup { name = "FX2", audioMixer = mixer };
-        sound.SoundFXUIAudioMixerGroup = new AudioMixerGroup { name = "UI", audioMixer = mixer };
-        sound.sounds = new[] { "musicMenu", "musicGame", "button_1", "button_2", "cookie", "elevator", "portal", "tapByOther",
-            "jennyDead", "candy_1", "candy_2", "candy_3", "MoveOut", "elevator_loop", "elevator_loop_2", "portal_loop" }
-            .Select(n => AudioClip.Create(n, n.StartsWith("music") ? 44100 * 60 : 44100, 1, 44100, false)).ToArray();
 
         var ads = Add<AdsManager>("AdsManager");
         ads.next = new UnityEvent(); ads.next.AddListener(gm.ads_Next);
