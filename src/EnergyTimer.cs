@@ -61,6 +61,8 @@ public class EnergyTimer : MonoBehaviour
                 if (currentTimerTemp.TotalSeconds <= 0)
                 {
                     Progress.Energy += 1;
+                    startFromTime = startFromTime.AddMinutes(GameManager.instance.timeToRestoreEnergy);
+                    Progress.Time = startFromTime.ToString();
                 }
             }
         }

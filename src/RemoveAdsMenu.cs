@@ -63,11 +63,14 @@ public class RemoveAdsMenu : Menu
             {"level", GameManager.instance.currentLevel }
             });
         if (value == "no_ads")
+        {
+            StoreManager.instance.Buy("noads");
             AnalyticsManager.Send("buttonAds_Buy", new Dictionary<string, object>()
             {
             {"stage", GameManager.instance.currentStage },
             {"level", GameManager.instance.currentLevel }
             });
+        }
     }
 
     public void BT_Close()

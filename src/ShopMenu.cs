@@ -103,11 +103,14 @@ public class ShopMenu : Menu
                 {"level", GameManager.instance.currentLevel }
             });
         if (value == "no_ads")
+        {
+            StoreManager.instance.Buy("noads");
             AnalyticsManager.Send("shopMenu_buyAds", new Dictionary<string, object>()
             {
                 {"stage", GameManager.instance.currentStage },
                 {"level", GameManager.instance.currentLevel }
             });
+        }
     }
 
     public void BT_Close()
