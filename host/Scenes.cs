@@ -68,6 +68,21 @@ public static class Scenes
         return b;
     }
 
+    static GameObject Toggle(Transform menu, int number, UnityAction onClick)
+    {
+        var toggle = Add<BToggle>("Toggle" + number, menu);
+        toggle.toggle = Obj("On", toggle.transform);
+        Click(toggle.gameObject, onClick);
+        return toggle.gameObject;
+    }
+
+    static UnityEvent Event(UnityAction action)
+    {
+        var e = new UnityEvent();
+        e.AddListener(action);
+        return e;
+    }
+
     static GameObject Prefab(string name)
     {
         return Engine.Prefab(() => new GameObject(name));
@@ -157,15 +172,9 @@ public static class Scenes
         loc.defaultFont = new Font("Default");
 
         var ads = Add<AdsManager>("AdsManager");
-        ads.next = new UnityEvent(); ads.next.AddListener(gm.ads_Next);
-        ads.restart = new UnityEvent(); ads.restart.AddListener(gm.ads_Restart);
-        ads.exit = new UnityEvent(); ads.exit.AddListener(gm.ads_Exit);
-        ads.noVideoAds = new UnityEvent(); ads.noVideoAds.AddListener(gm.NoVideo);
-        ads.showHalfShutter = new UnityEvent(); ads.showHalfShutter.AddListener(gm.ShowHalfShutter);
-        ads.hideHalfShutter = new UnityEvent(); ads.hideHalfShutter.AddListener(gm.HideHalfShutter);
-        var skip = new AdsGiftMap.AdsGiftEntry { Name = "skip", giftEvent = new UnityEvent(), badGiftEvent = new UnityEvent() };
-        skip.giftEvent.AddListener(gm.SkipLevel);
-        ads.rewardedItem = new[] { skip };
+        (ads.next, ads.restart, ads.exit) = (Event(gm.ads_Next), Event(gm.ads_Restart), Event(gm.ads_Exit));
+        (ads.noVideoAds, ads.showHalfShutter, ads.hideHalfShutter) = (Event(gm.NoVideo), Event(gm.ShowHalfShutter), Event(gm.HideHalfShutter));
+        ads.rewardedItem = new[] { new AdsGiftMap.AdsGiftEntry { Name = "skip", giftEvent = Event(gm.SkipLevel), badGiftEvent = new UnityEvent() } };
 
         Add<AnalyticsManager>("AnalyticsManager");
         var social = Add<SocialManager>("SocialManager");
@@ -297,7 +306,9 @@ public static class Scenes
         mm.notificationMenu = MenuOf<NotificationMenu>(canvas);
         mm.debugMenu = MenuOf<DebugMenu>(canvas);
         mm.deductEnergyMenu = MenuOf<DeductEnergyMenu>(canvas);
+        mm.deductEnergyMenu.GetComponent<Animator>().AddEvent(0, "A_Hide");
         var addItems = MenuOf<AddItemsMenu>(canvas);
+        addItems.ani.AddEvent(0, "A_Hide");
         addItems.textIcon.AddComponent<Text>();
         mm.addItemsMenu = addItems;
         var unlock = MenuOf<UnlockTaleMenu>(canvas);
@@ -315,10 +326,7 @@ public static class Scenes
         for (int i = 0; i < 6; i++)
         {
             int stage = i + 1;
-            var toggle = Add<BToggle>("Toggle" + stage, menu.transform);
-            toggle.toggle = Obj("On", toggle.transform);
-            Click(toggle.gameObject, () => menu.BT_Toggle(stage - 1));
-            menu.toggles.Add(toggle.gameObject);
+            menu.toggles.Add(Toggle(menu.transform, stage, () => menu.BT_Toggle(stage - 1)));
 
             var page = Fill(Add<Stage>("Stage" + stage, menu.stageMenu.transform));
             page.transform.localPosition = new Vector3(menu.WW * i, 0, 0);
@@ -332,12 +340,8 @@ public static class Scenes
         Click(menu.leftButton, menu.BT_Left);
         Click(menu.rightButton, menu.BT_Right);
         var swipe = menu.gameObject.AddComponent<SwipeStageMenu>();
-        swipe.scriptMenu = menu;
-        swipe.menus = menu.stageMenu;
-        (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (new UnityEvent(), new UnityEvent(), new UnityEvent());
-        swipe.doTween.AddListener(menu.DoTween);
-        swipe.BT_Right.AddListener(menu.BT_Right);
-        swipe.BT_Left.AddListener(menu.BT_Left);
+        (swipe.scriptMenu, swipe.menus) = (menu, menu.stageMenu);
+        (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (Event(menu.DoTween), Event(menu.BT_Right), Event(menu.BT_Left));
         return menu;
     }
 
@@ -350,10 +354,7 @@ public static class Scenes
         for (int p = 0; p < pages; p++)
         {
             int page = p;
-            var toggle = Add<BToggle>("Toggle" + (p + 1), menu.transform);
-            toggle.toggle = Obj("On", toggle.transform);
-            Click(toggle.gameObject, () => menu.BT_Toggle(page));
-            menu.toggles.Add(toggle.gameObject);
+            menu.toggles.Add(Toggle(menu.transform, p + 1, () => menu.BT_Toggle(page)));
             var plate = Obj("Page" + (p + 1), menu.levelsMenu.transform, menu.WW * p);
             menu.levelPlates.Add(plate);
             for (int level = 1; level <= 15; level++)
@@ -371,12 +372,8 @@ public static class Scenes
         Click(menu.leftButton, menu.BT_Left);
         Click(menu.rightButton, menu.BT_Right);
         var swipe = menu.gameObject.AddComponent<SwipeLevelsMenu>();
-        swipe.scriptMenu = menu;
-        swipe.menus = menu.levelsMenu;
-        (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (new UnityEvent(), new UnityEvent(), new UnityEvent());
-        swipe.doTween.AddListener(menu.DoTween);
-        swipe.BT_Right.AddListener(menu.BT_Right);
-        swipe.BT_Left.AddListener(menu.BT_Left);
+        (swipe.scriptMenu, swipe.menus) = (menu, menu.levelsMenu);
+        (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (Event(menu.DoTween), Event(menu.BT_Right), Event(menu.BT_Left));
         return menu;
     }
 
@@ -408,7 +405,7 @@ public static class Scenes
 
     // ---- Level_<stage>_<level> ----
 
-    static void Level()
+    public static void Level()
     {
         var camera = Obj("Main Camera", null, 0, 0);
         camera.tag = "MainCamera";

@@ -153,16 +153,12 @@ namespace UnityEngine
 
     public static class Resources
     {
-        /// <summary>Reads Resources/name.json (or .txt) beside the game's assembly.</summary>
+        /// <summary>Reads Resources/name.json beside the game's assembly.</summary>
         public static T Load<T>(string path) where T : Object
         {
-            foreach (var ext in new[] { ".json", ".txt" })
-            {
-                var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ext);
-                if (File.Exists(file) && typeof(T).IsAssignableFrom(typeof(TextAsset)))
-                    return new TextAsset(File.ReadAllText(file)) { name = path } as T;
-            }
-            return null;
+            var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".json");
+            if (!File.Exists(file) || !typeof(T).IsAssignableFrom(typeof(TextAsset))) return null;
+            return new TextAsset(File.ReadAllText(file)) { name = path } as T;
         }
 
         public static Object GetBuiltinResource(Type type, string path)

@@ -136,7 +136,7 @@ public class EconomyTests
         Assert.Equal(50, Progress.Coins);
         Assert.False(EnergyMenu.gameObject.activeSelf);
         var added = (AddItemsMenu)Play.Menus.addItemsMenu;
-        Assert.True(added.onScene && added.energyIcon.activeSelf && !added.candiesIcon.activeSelf);
+        Assert.True(added.energyIcon.activeSelf && !added.candiesIcon.activeSelf);
         Assert.Equal("Full Energy", added.textIcon.GetComponent<Text>().text);
         Assert.Equal("5/5", hud.countOfEnergy.text);
         Assert.False(hud.timerOfEnergy.gameObject.activeSelf);

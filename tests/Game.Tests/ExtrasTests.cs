@@ -374,12 +374,10 @@ public class ExtrasTests
     {
         Play.Menu();
         (Progress.Energy, Progress.Coins) = (1, 100);
-        Play.Do("call MainMenu BT_Play", "call HUDMenu BT_AddEnergy", "call EnergyMenu BT_Buy energy_buy");
-        var addItems = (AddItemsMenu)Play.Menus.addItemsMenu;
-        Assert.True(addItems.onScene);
-        Assert.True(addItems.energyIcon.activeSelf);
-        Assert.False(addItems.candiesIcon.activeSelf);
-        Assert.Equal("Full Energy", addItems.textIcon.GetComponent<Text>().text);
+        Play.Do("call MainMenu BT_Play", "call HUDMenu BT_AddEnergy");
+        string shown = Play.Log(() => Play.Do("call EnergyMenu BT_Buy energy_buy"));
+        Assert.Contains("show:AddItemsMenu", shown);
+        Assert.False(Play.Menus.addItemsMenu.gameObject.activeSelf);
 
         Play.Do("tap Stage1", "call CartoonMenu BT_Skip", "call GameMenu BT_SkipLevel", "call SkipLevelMenu BT_Ok");
         var inform = Play.Menus.informMenu;

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -43,8 +42,7 @@ public class LevelTests
     static void LevelWith(Action build)
     {
         Play.Menu();
-        var layout = typeof(Scenes).GetMethod("Level", BindingFlags.NonPublic | BindingFlags.Static);
-        Engine.AddScene("Level_1_1", _ => { layout.Invoke(null, null); build(); });
+        Engine.AddScene("Level_1_1", _ => { Scenes.Level(); build(); });
         Play.Do("call MainMenu BT_Play", "tap Stage1", "call CartoonMenu BT_Skip");
     }
 
