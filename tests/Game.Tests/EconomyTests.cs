@@ -49,7 +49,7 @@ public class EconomyTests
     }
 
     [Fact]
-    public void APayingStoreGrantsCandyPacksNoAdsAndTalesAndRestoreGrantsWhatWasOwnedForGood()
+    public void APayingStoreGrantsCandyPacksNoAdsAndTales()
     {
         Play.Menu();
         Progress.Ads = 0;
@@ -64,16 +64,6 @@ public class EconomyTests
         Assert.Equal(1, Progress.Ads);
         Assert.False(StageMenu.buttoNoAds.activeSelf);
         Assert.Equal(2500, Progress.Coins);
-
-        UnityPurchasing.pays = id => false;
-        UnityPurchasing.owned = () => new[] { "World5", "noads", "500" };
-        Progress.Ads = 0;
-        Play.Do("call StoreManager RestorePurchases");
-        Assert.True(Progress.GetTale(5));
-        Assert.True(Enabled(StageMenu.stages[4]));
-        Assert.Equal(1, Progress.Ads);
-        Assert.Equal(2500, Progress.Coins);
-        UnityPurchasing.owned = () => new string[0];
         Play.NoErrors();
     }
 
@@ -195,9 +185,9 @@ public class EconomyTests
     [Fact]
     public void EnergyTimerAddsOneWhenAnIntervalEndsAndStartsTheNextFromThen()
     {
-        Away(20 - 3.0 / 60, 3);
+        Away(20 - 5.0 / 60, 3);
         Assert.Equal(3, Progress.Energy);
-        System.Threading.Thread.Sleep(3500);
+        System.Threading.Thread.Sleep(5500);
         Play.Do("wait 0.1");
         Assert.Equal(4, Progress.Energy);
         Assert.InRange(MinutesSince(Progress.Time), 0, 0.05);

@@ -131,17 +131,17 @@ public class ExtrasTests
     public void FeedbackMenuWaitsLongerEachTimeAndAStoreVisitOverTenSecondsRates()
     {
         Play.Level();
-        Feedback.minutesBeforeAutoShow = 0.008; // 0.48 s, then 0.96 s
+        Feedback.minutesBeforeAutoShow = 0.015; // 0.9 s, then 1.8 s
         Feedback.ShowAuto();
         Assert.False(Feedback.onScene);
-        Thread.Sleep(550);
+        Thread.Sleep(1000);
         Feedback.ShowAuto();
         Assert.True(Feedback.onScene);
         Play.Do("call FeedbackMenu BT_Close");
-        Thread.Sleep(550);
+        Thread.Sleep(1000);
         Feedback.ShowAuto();
         Assert.False(Feedback.onScene);
-        Thread.Sleep(450);
+        Thread.Sleep(900);
         Feedback.ShowAuto();
         Assert.True(Feedback.onScene);
 
