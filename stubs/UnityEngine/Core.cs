@@ -17,10 +17,7 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
-        public static float fixedTime { get; private set; }
         public static float fixedDeltaTime { get { return 0.02f; } set { } }
-        public static int frameCount { get { return Engine.frame; } }
 
         public static float timeScale
         {
@@ -41,13 +38,12 @@ namespace UnityEngine
         {
             if (fixedAccumulator < fixedDeltaTime - 1e-6f) return false;
             fixedAccumulator -= fixedDeltaTime;
-            fixedTime += fixedDeltaTime;
             return true;
         }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = fixedAccumulator = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedAccumulator = 0f;
             timeScaleField = 1f;
         }
     }
@@ -122,7 +118,7 @@ namespace UnityEngine
                 var p = line.Split('\t');
                 if (p.Length != 3) continue;
                 string key = Uri.UnescapeDataString(p[0]), v = Uri.UnescapeDataString(p[2]);
-                values[key] = p[1] == "i" ? int.Parse(v) : p[1] == "f" ? float.Parse(v, System.Globalization.CultureInfo.InvariantCulture) : (object)v;
+                values[key] = p[1] == "i" ? int.Parse(v) : (object)v;
             }
         }
 
@@ -130,18 +126,13 @@ namespace UnityEngine
         {
             if (file == null) return;
             File.WriteAllLines(file, values.Select(kv => Uri.EscapeDataString(kv.Key) + "\t"
-                + (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t"
-                + Uri.EscapeDataString(Convert.ToString(kv.Value, System.Globalization.CultureInfo.InvariantCulture))));
+                + (kv.Value is int ? "i" : "s") + "\t" + Uri.EscapeDataString(kv.Value.ToString())));
         }
 
         public static int GetInt(string key, int defaultValue = 0) { return values.TryGetValue(key, out var v) && v is int i ? i : defaultValue; }
         public static void SetInt(string key, int value) { values[key] = value; }
-        public static float GetFloat(string key, float defaultValue = 0f) { return values.TryGetValue(key, out var v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { values[key] = value; }
         public static string GetString(string key, string defaultValue = "") { return values.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
         public static void SetString(string key, string value) { values[key] = value; }
-        public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
         public static void DeleteAll() { values.Clear(); }
     }
 
@@ -315,8 +306,6 @@ namespace UnityEngine
     public class CanvasGroup : Behaviour
     {
         public float alpha = 1f;
-        public bool interactable = true;
-        public bool blocksRaycasts = true;
     }
 
     public class GUIStyleState { public Color textColor; }

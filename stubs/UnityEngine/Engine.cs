@@ -330,8 +330,6 @@ namespace UnityEngine
             invokes.Add((owner, method, Time.time + delay));
         }
 
-        internal static void CancelInvoke(MonoBehaviour owner) { invokes.RemoveAll(i => ReferenceEquals(i.owner, owner)); }
-
         // ---- scenes ----
 
         /// <summary>Registers how a scene is built; '*' in the pattern stands for any text.</summary>
@@ -505,6 +503,5 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0f; } }
     }
 }

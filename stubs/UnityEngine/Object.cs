@@ -108,8 +108,6 @@ namespace UnityEngine
             else if (!was && now) Engine.Activated(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
@@ -169,8 +167,6 @@ namespace UnityEngine
         {
             return Engine.World.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         }
-
-        public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
     }
 
     public class Component : Object
@@ -187,7 +183,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName, object value = null) { go.SendMessage(methodName, value); }
-        public bool CompareTag(string t) { return go.tag == t; }
 
         internal object CloneRaw() { return MemberwiseClone(); }
         internal virtual void OnCloned() { }
@@ -230,10 +225,8 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => ReferenceEquals(c.root, routine)); }
         public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.methodName == methodName); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => ReferenceEquals(c, routine)); }
-        public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-        public void CancelInvoke() { Engine.CancelInvoke(this); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -244,7 +237,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Vector3 localScale = Vector3.one;
-        public Quaternion localRotation = Quaternion.identity;
 
         public Transform parent
         {
@@ -276,7 +268,6 @@ namespace UnityEngine
             set { localPosition = parentField is null ? value : parentField.InverseTransformPoint(value); }
         }
 
-        public Quaternion rotation { get { return localRotation; } set { localRotation = value; } }
         public Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
         public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
@@ -316,7 +307,6 @@ namespace UnityEngine
     public sealed class HideInInspector : Attribute { }
     public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public sealed class SerializeField : Attribute { }
 
     public class ScriptableObject : Object { }
 }

@@ -8,8 +8,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
-
     public class PhysicsMaterial2D : Object
     {
         public float friction = 0.4f;
@@ -22,8 +20,6 @@ namespace UnityEngine
         public float angularVelocity;
         public float rotation;
         public bool isKinematic;
-        public float gravityScale = 1f;
-        public float mass = 1f;
         internal Vector2 force;
         internal float torque;
         internal Vector2? target;
@@ -36,17 +32,10 @@ namespace UnityEngine
 
         public void MovePosition(Vector2 position) { target = position; }
 
-        public void AddForce(Vector2 f, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) velocity += f / mass; else force += f;
-        }
-
-        public void AddForceAtPosition(Vector2 f, Vector2 position, ForceMode2D mode = ForceMode2D.Force) { AddForce(f, mode); }
-
-        public void AddTorque(float t, ForceMode2D mode = ForceMode2D.Force)
-        {
-            if (mode == ForceMode2D.Impulse) angularVelocity += t / mass; else torque += t;
-        }
+        /// <summary>A force acts over the next fixed step, on a mass of 1.</summary>
+        public void AddForce(Vector2 f) { force += f; }
+        public void AddForceAtPosition(Vector2 f, Vector2 position) { force += f; }
+        public void AddTorque(float t) { torque += t; }
     }
 
     public class Collider2D : Behaviour
@@ -97,10 +86,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
-        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
-        public Transform transform { get { return collider.transform; } }
-        public Rigidbody2D rigidbody { get { return collider.attachedRigidbody; } }
     }
 
     public static class Physics2D
@@ -146,8 +132,8 @@ namespace UnityEngine
             {
                 if (!rb.isKinematic)
                 {
-                    rb.velocity += (gravity * rb.gravityScale + rb.force / rb.mass) * dt;
-                    rb.angularVelocity += rb.torque / rb.mass * dt;
+                    rb.velocity += (gravity + rb.force) * dt;
+                    rb.angularVelocity += rb.torque * dt;
                 }
                 rb.force = Vector2.zero;
                 rb.torque = 0f;
@@ -199,7 +185,7 @@ namespace UnityEngine
         static void Deliver(Collider2D self, Collider2D other, string message, bool collision)
         {
             if (self.destroyed || !self.gameObject.activeInHierarchy) return;
-            object arg = collision ? new Collision2D { collider = other, otherCollider = self } : (object)other;
+            object arg = collision ? new Collision2D { collider = other } : (object)other;
             var targets = new List<GameObject> { self.gameObject };
             var body = self.attachedRigidbody;
             if (!(body is null) && !ReferenceEquals(body.gameObject, self.gameObject)) targets.Add(body.gameObject);

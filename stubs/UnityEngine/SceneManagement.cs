@@ -14,8 +14,6 @@ namespace UnityEngine.SceneManagement
         Engine.SceneInfo Info { get { var h = handle; return Engine.scenes.FirstOrDefault(s => s.handle == h); } }
         public string name { get { return handle == Engine.DontDestroyHandle ? "DontDestroyOnLoad" : Info?.name; } }
         public bool isLoaded { get { return Info?.loaded == true; } }
-        public bool IsValid() { return Info != null; }
-        public GameObject[] GetRootGameObjects() { var h = handle; return Engine.World.Where(g => g.transform.parent is null && g.sceneHandle == h).ToArray(); }
     }
 
     public static class SceneManager

@@ -22,7 +22,7 @@ namespace UnityEngine.Analytics
 
 namespace UnityEngine.SocialPlatforms
 {
-    public interface IAchievement { string id { get; set; } double percentCompleted { get; set; } }
+    public interface IAchievement { string id { get; set; } }
 
     public interface ILocalUser
     {
@@ -41,7 +41,7 @@ namespace UnityEngine
             public void Authenticate(Action<bool> callback) { Debug.Log("Social: sign-in failed"); callback(false); }
         }
 
-        class Achievement : IAchievement { public string id { get; set; } public double percentCompleted { get; set; } }
+        class Achievement : IAchievement { public string id { get; set; } }
 
         public static ILocalUser localUser { get; } = new LocalUser();
         public static IAchievement CreateAchievement() { return new Achievement(); }

@@ -13,13 +13,6 @@ namespace UnityEngine
         public Vector2 uv0;
         public Vector2 uv1;
     }
-
-    public class CanvasRenderer
-    {
-        float alpha = 1f;
-        public float GetAlpha() { return alpha; }
-        public void SetAlpha(float value) { alpha = value; }
-    }
 }
 
 namespace UnityEngine.UI
@@ -28,7 +21,6 @@ namespace UnityEngine.UI
     {
         public Color color = Color.white;
         Material materialField;
-        public CanvasRenderer canvasRenderer { get; } = new CanvasRenderer();
 
         public Material material
         {
@@ -36,8 +28,8 @@ namespace UnityEngine.UI
             set { materialField = value; }
         }
 
-        /// <summary>The fade is not drawn: the renderer's alpha takes the target at once.</summary>
-        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { canvasRenderer.SetAlpha(alpha); }
+        /// <summary>The fade belongs to the renderer, which draws nothing here.</summary>
+        public void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) { }
     }
 
     public class Text : Graphic
@@ -90,7 +82,6 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         readonly List<UIVertex> stream = new List<UIVertex>();
-        public int currentVertCount { get { return stream.Count; } }
         public void Clear() { stream.Clear(); }
         public void GetUIVertexStream(List<UIVertex> output) { output.Clear(); output.AddRange(stream); }
         public void AddUIVertexTriangleStream(List<UIVertex> verts) { stream.AddRange(verts); }
