@@ -254,7 +254,6 @@ namespace UnityEngine
         }
 
         public Transform root { get { return parentField is null ? this : parentField.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 lossyScale
