@@ -80,9 +80,9 @@ public static class Commands
     {
         var g = Find(name);
         if (g == null || method == null) return;
-        var target = g.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance) != null);
+        var (target, m) = g.GetComponents<MonoBehaviour>().Select(c => (c, c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance)))
+            .FirstOrDefault(x => x.Item2 != null);
         if (target == null) { Console.WriteLine(name + " has no " + method); return; }
-        var m = target.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance);
         var ps = m.GetParameters();
         object value = ps.Length == 0 ? null : arg == null ? ps[0].DefaultValue
             : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);

@@ -225,8 +225,7 @@ public static class Scenes
         main.soundButton = SoundButtonOf(main.transform);
         Obj("ButtonFacebook", main.transform);
         Obj("ButtonRate", main.transform);
-        Add<LocalisedText>("ButtonPlay", main.transform).ID = "play";
-        main.GetComponentInChildren<LocalisedText>().gameObject.AddComponent<Text>();
+        Add<Text>("ButtonPlay", main.transform).gameObject.AddComponent<LocalisedText>().ID = "play";
         mm.mainMenu = main;
 
         mm.gdprMenu = MenuOf<GDPRMenu>(canvas);

@@ -9,7 +9,6 @@ using Xunit;
 
 public class EconomyTests
 {
-    static StageMenu StageMenu { get { return (StageMenu)Play.Menus.stageMenu; } }
     static EnergyMenu EnergyMenu { get { return (EnergyMenu)Play.Menus.energyMenu; } }
     static ShopMenu Shop { get { return (ShopMenu)Play.Menus.shopMenu; } }
     static bool Enabled(GameObject button) { return button.GetComponent<Button>().interactable; }
@@ -59,10 +58,10 @@ public class EconomyTests
 
         Assert.True(Progress.GetTale(3));
         Assert.False(Progress.GetTale(2));
-        Assert.True(Enabled(StageMenu.stages[2]));
-        Assert.False(StageMenu.stages[2].GetComponent<Stage>().locker.activeSelf);
+        Assert.True(Enabled(Play.StageMenu.stages[2]));
+        Assert.False(Play.StageMenu.stages[2].GetComponent<Stage>().locker.activeSelf);
         Assert.Equal(1, Progress.Ads);
-        Assert.False(StageMenu.buttoNoAds.activeSelf);
+        Assert.False(Play.StageMenu.buttoNoAds.activeSelf);
         Assert.Equal(2500, Progress.Coins);
         Play.NoErrors();
     }
@@ -259,8 +258,8 @@ public class EconomyTests
         Assert.True(Progress.GetTale(5));
         Assert.Equal(0, Progress.Coins);
         Assert.False(menu.gameObject.activeSelf);
-        Assert.True(Enabled(StageMenu.stages[4]));
-        Assert.False(StageMenu.stages[4].GetComponent<Stage>().locker.activeSelf);
+        Assert.True(Enabled(Play.StageMenu.stages[4]));
+        Assert.False(Play.StageMenu.stages[4].GetComponent<Stage>().locker.activeSelf);
         Play.NoErrors();
     }
 

@@ -9,7 +9,6 @@ using Object = UnityEngine.Object;
 
 public class LevelTests
 {
-    static GameMenu GameMenu { get { return (GameMenu)Play.Menus.gameMenu; } }
     static int State(Component c) { return c.GetComponent<Animator>().GetInteger("state"); }
     static GameObject Prefab(string name) { return Engine.Prefab(() => new GameObject(name)); }
     static AudioSource[] Sounds(string clip) { return Object.FindObjectsOfType<AudioSource>().Where(s => s.clip?.name == clip && s.isPlaying).ToArray(); }
@@ -98,7 +97,7 @@ public class LevelTests
         elevator.SendMessage("OnMouseDown");
         Assert.Equal(1, State(elevator));
         Assert.Single(Sounds("elevator"));
-        Assert.Equal("0", GameMenu.iconTapText.text);
+        Assert.Equal("0", Play.GameMenu.iconTapText.text);
         Engine.Frame();
         Assert.All(riders, r => Assert.Equal(2f, r.velocity.x));
 
@@ -188,10 +187,10 @@ public class LevelTests
 
         frozen.SendMessage("OnMouseDown");
         Assert.Single(Sounds("tapByOther"));
-        Assert.Equal("1", GameMenu.iconTapText.text);
+        Assert.Equal("1", Play.GameMenu.iconTapText.text);
         plain.SendMessage("OnMouseDown");
         Assert.Equal(3, State(plain));
-        Assert.Equal("0", GameMenu.iconTapText.text);
+        Assert.Equal("0", Play.GameMenu.iconTapText.text);
         Engine.Frame();
         Assert.False(plain.gameObject.activeSelf);
         Assert.Equal(new Vector3(30, 0, 0), Play.Obj("Cloud(Clone)").transform.position);
@@ -223,12 +222,12 @@ public class LevelTests
         Assert.False(rb.isKinematic);
         Assert.Equal(0, State(junior));
         Assert.Equal(new Vector3(0, 1, 0), Play.Obj("Wings(Clone)").transform.position);
-        Assert.Equal("0", GameMenu.iconTapText.text);
+        Assert.Equal("0", Play.GameMenu.iconTapText.text);
         Engine.RunFor(1.5f);
         Assert.Equal(-2f, junior.transform.position.y, 2);
         Assert.False(Universe.instance.preWin);
         junior.SendMessage("OnMouseDown");
-        Assert.Equal("0", GameMenu.iconTapText.text);
+        Assert.Equal("0", Play.GameMenu.iconTapText.text);
 
         rb.rotation = 90;
         Play.Do("wait 0");
@@ -290,12 +289,12 @@ public class LevelTests
         var points = new[] { 5f, 7f }.Select(y => { var p = new GameObject("Point"); p.transform.position = new Vector3(32, y, 0); return p; }).ToList();
         var moving = Piece<Cookie>("Cookie2", 30, 5, c =>
         {
-            (c.cookies, c.GetComponent<Rigidbody2D>().isKinematic) = (GameMenu.cookies, true);
+            (c.cookies, c.GetComponent<Rigidbody2D>().isKinematic) = (Play.GameMenu.cookies, true);
             c.gameObject.AddComponent<SpriteRenderer>();
             var mover = c.gameObject.AddComponent<MoveObjectByPoints>();
             (mover.points, mover.delayInPoint) = (points, 0.5f);
         });
-        Assert.Same(GameMenu.cookies[0], moving.GetComponent<SpriteRenderer>().sprite);
+        Assert.Same(Play.GameMenu.cookies[0], moving.GetComponent<SpriteRenderer>().sprite);
         Assert.All(points, p => Assert.False(p.activeSelf));
         var track = new List<Vector3>();
         for (int i = 0; i < 230; i++, Engine.Frame()) track.Add(moving.transform.position);
@@ -312,7 +311,7 @@ public class LevelTests
         Assert.True(Universe.instance.cookieCollected);
         Assert.Equal(1, State(cookie));
         Assert.False(cookie.GetComponent<MoveObjectByPoints>().enabled);
-        Assert.True(GameMenu.iconCookieUp.activeSelf);
+        Assert.True(Play.GameMenu.iconCookieUp.activeSelf);
         Assert.Single(Sounds("cookie"));
         foreach (var x in new[] { 3, 0 }) { jenny.transform.position = new Vector3(x, 0, 0); Engine.RunFor(0.1f); }
         Assert.Single(Sounds("cookie"));

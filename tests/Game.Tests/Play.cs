@@ -42,6 +42,9 @@ public static class Play
     public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
     public static GameObject Obj(string name) { return GameObject.Find(name); }
     public static MenuManager Menus { get { return MenuManager.instance; } }
+    public static GameMenu GameMenu { get { return (GameMenu)Menus.gameMenu; } }
+    public static StageMenu StageMenu { get { return (StageMenu)Menus.stageMenu; } }
+    public static AudioSource Music { get { return SoundManager.instance.transform.Find("Music").GetComponent<AudioSource>(); } }
 
     /// <summary>What the game logs (Debug.Log) while the action runs.</summary>
     public static string Log(System.Action action)

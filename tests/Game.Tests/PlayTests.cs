@@ -9,8 +9,6 @@ public class PlayTests
 {
     static bool Loaded(string scene) { return SceneManager.GetSceneByName(scene).isLoaded; }
     static WinMenu Win { get { return (WinMenu)Play.Menus.winMenu; } }
-    static GameMenu GameMenu { get { return (GameMenu)Play.Menus.gameMenu; } }
-    static StageMenu StageMenu { get { return (StageMenu)Play.Menus.stageMenu; } }
 
     static void Stars(int stage, int levels)
     {
@@ -25,31 +23,31 @@ public class PlayTests
         Progress.SetTale(3);
         Play.Do("call MainMenu BT_Play");
 
-        Stage Page(int i) { return StageMenu.stages[i].GetComponent<Stage>(); }
-        Assert.True(StageMenu.onScene);
-        Assert.True(StageMenu.stages[1].GetComponent<Button>().interactable);
+        Stage Page(int i) { return Play.StageMenu.stages[i].GetComponent<Stage>(); }
+        Assert.True(Play.StageMenu.onScene);
+        Assert.True(Play.StageMenu.stages[1].GetComponent<Button>().interactable);
         Assert.False(Page(1).locker.activeSelf);
-        Assert.True(StageMenu.stages[2].GetComponent<Button>().interactable);
-        Assert.False(StageMenu.stages[3].GetComponent<Button>().interactable);
+        Assert.True(Play.StageMenu.stages[2].GetComponent<Button>().interactable);
+        Assert.False(Play.StageMenu.stages[3].GetComponent<Button>().interactable);
         Assert.True(Page(3).locker.activeSelf);
         Assert.Equal("30/90", Page(3).countOfStars.text);
         Assert.Equal("30", ((HUDMenu)Play.Menus.HUDMenu).countOfStars.text);
         Assert.True(Play.Obj("Background0").activeSelf);
 
-        var pages = StageMenu.stageMenu.transform;
+        var pages = Play.StageMenu.stageMenu.transform;
         Play.Do("call StageMenu BT_Right");
         Assert.Equal(-800f, pages.position.x, 1);
         Play.Do("swipe left");
         Assert.Equal(-1600f, pages.position.x, 1);
         Play.Do("tap Toggle1");
         Assert.Equal(0f, pages.position.x, 1);
-        Assert.True(StageMenu.toggles[0].GetComponent<BToggle>().isOn);
+        Assert.True(Play.StageMenu.toggles[0].GetComponent<BToggle>().isOn);
         Play.Do("swipe right", "call StageMenu BT_Left");
-        Assert.Equal(0, StageMenu.curToggle);
+        Assert.Equal(0, Play.StageMenu.curToggle);
 
         Play.Do("call StageMenu BT_Back");
         Assert.True(Play.Menus.mainMenu.onScene);
-        Assert.False(StageMenu.gameObject.activeSelf);
+        Assert.False(Play.StageMenu.gameObject.activeSelf);
         Play.NoErrors();
     }
 
@@ -68,8 +66,8 @@ public class PlayTests
         Play.Do("call Cartoon BT_Close");
         Assert.False(Loaded("Cartoon_1"));
         Assert.True(Loaded("Level_1_1"));
-        Assert.True(GameMenu.onScene);
-        Assert.Equal("Level 1", GameMenu.levelText.text);
+        Assert.True(Play.GameMenu.onScene);
+        Assert.Equal("Level 1", Play.GameMenu.levelText.text);
         Play.NoErrors();
     }
 
@@ -114,11 +112,11 @@ public class PlayTests
         Assert.True(Loaded("Level_2_16"));
         Assert.False(menu.gameObject.activeSelf);
         Assert.False(Play.Menus.HUDMenu.gameObject.activeSelf);
-        Assert.True(GameMenu.onScene);
-        Assert.Equal("Level 16", GameMenu.levelText.text);
-        Assert.Equal("1", GameMenu.iconTapText.text);
-        Assert.True(GameMenu.iconCookie.activeSelf);
-        Assert.True(GameMenu.iconTap.activeSelf);
+        Assert.True(Play.GameMenu.onScene);
+        Assert.Equal("Level 16", Play.GameMenu.levelText.text);
+        Assert.Equal("1", Play.GameMenu.iconTapText.text);
+        Assert.True(Play.GameMenu.iconCookie.activeSelf);
+        Assert.True(Play.GameMenu.iconTap.activeSelf);
         Play.NoErrors();
     }
 
@@ -128,12 +126,12 @@ public class PlayTests
         Play.Level();
         Play.Do("touch Monster");
 
-        Assert.Equal("0", GameMenu.iconTapText.text);
+        Assert.Equal("0", Play.GameMenu.iconTapText.text);
         Assert.Equal(1, Universe.instance.tutorialQue);
         Assert.True(SocialManager.instance.getAchievementByName("pop1").isOpen);
         Assert.True(SocialManager.instance.getAchievementByName("WakeUp").isOpen);
         Assert.True(Universe.instance.cookieCollected);
-        Assert.True(GameMenu.iconCookieUp.activeSelf);
+        Assert.True(Play.GameMenu.iconCookieUp.activeSelf);
         Assert.True(Win.onScene);
         Assert.Equal(3, Win.countOfStars);
         Assert.Equal(LocalisationManager.GetValue("win_3"), Win.completeText.text);
@@ -215,8 +213,8 @@ public class PlayTests
         Assert.DoesNotContain("ADHelper", log);
         Assert.True(Loaded("Level_1_2"));
         Assert.False(Loaded("Level_1_1"));
-        Assert.True(GameMenu.onScene);
-        Assert.Equal("Level 2", GameMenu.levelText.text);
+        Assert.True(Play.GameMenu.onScene);
+        Assert.Equal("Level 2", Play.GameMenu.levelText.text);
 
         Play.Do("touch Monster");
         var before = Universe.instance;
@@ -240,9 +238,9 @@ public class PlayTests
         Assert.Contains("ADHelper: reward video asked for winmenuads", log);
         Assert.False(Loaded("Level_1_15"));
         Assert.False(Loaded("Level_1_16"));
-        Assert.True(StageMenu.onScene);
-        Assert.Equal(1, StageMenu.curToggle);
-        Assert.Equal(1, StageMenu.stages[1].GetComponent<Stage>().locker.GetComponent<Animator>().GetInteger("state"));
+        Assert.True(Play.StageMenu.onScene);
+        Assert.Equal(1, Play.StageMenu.curToggle);
+        Assert.Equal(1, Play.StageMenu.stages[1].GetComponent<Stage>().locker.GetComponent<Animator>().GetInteger("state"));
         Play.NoErrors();
     }
 
@@ -283,7 +281,7 @@ public class PlayTests
         Assert.Equal(1f, Time.timeScale);
         Assert.True(music.isPlaying);
         Assert.True(Universe.instance.canTap);
-        Assert.True(GameMenu.onScene);
+        Assert.True(Play.GameMenu.onScene);
 
         var before = Universe.instance;
         Play.Do("call GameMenu BT_Pause", "call PauseMenu BT_Restart");

@@ -10,7 +10,6 @@ using Xunit;
 public class SettingsTests
 {
     static SoundManager Sound { get { return SoundManager.instance; } }
-    static AudioSource Music { get { return Sound.transform.Find("Music").GetComponent<AudioSource>(); } }
     static AudioSource Fx(string clip) { var g = Play.Obj("sound_" + clip); return g == null ? null : g.GetComponent<AudioSource>(); }
     static int Count(string clip) { return Object.FindObjectsOfType<AudioSource>().Count(s => s.name == "sound_" + clip); }
     static int Clicks() { return Count("button_1") + Count("button_2"); }
@@ -75,12 +74,12 @@ public class SettingsTests
         Assert.Null(Play.Obj("sound_no such clip"));
 
         Play.Do("call GameMenu BT_Pause", "wait 2");
-        Assert.False(Music.isPlaying);
+        Assert.False(Play.Music.isPlaying);
         Assert.False(Fx("elevator_loop").isPlaying || Fx("portal_loop").isPlaying || Fx("cookie").isPlaying);
         Assert.True(Fx("tapByOther").isPlaying);
 
         Play.Do("call PauseMenu BT_Play");
-        Assert.True(Music.isPlaying && Fx("elevator_loop").isPlaying && Fx("portal_loop").isPlaying && Fx("cookie").isPlaying);
+        Assert.True(Play.Music.isPlaying && Fx("elevator_loop").isPlaying && Fx("portal_loop").isPlaying && Fx("cookie").isPlaying);
         Play.Do("wait 1");
         Assert.Null(Fx("cookie"));
 

@@ -9,7 +9,6 @@ using Xunit;
 
 public class StartTests
 {
-    static AudioSource Music { get { return SoundManager.instance.transform.Find("Music").GetComponent<AudioSource>(); } }
 
     [Fact]
     public void FirstStartRunsThePreloaderAndShowsTheMainMenuWithTheConsentDialog()
@@ -34,7 +33,7 @@ public class StartTests
         Assert.True(Play.Menus.mainMenu.onScene);
         Assert.True(Play.Menus.gdprMenu.onScene);
         Assert.Equal(0f, Time.timeScale);
-        Assert.False(Music.isPlaying);
+        Assert.False(Play.Music.isPlaying);
         Play.NoErrors();
     }
 
@@ -64,8 +63,8 @@ public class StartTests
         Assert.Equal(1, PlayerPrefs.GetInt("edpr"));
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Play.Menus.gdprMenu.gameObject.activeSelf);
-        Assert.True(Music.isPlaying);
-        Assert.Equal("musicMenu", Music.clip.name);
+        Assert.True(Play.Music.isPlaying);
+        Assert.Equal("musicMenu", Play.Music.clip.name);
     }
 
     [Fact]
@@ -82,10 +81,10 @@ public class StartTests
         SceneManager.LoadScene("Preloader");
         while (MenuManager.instance == null || !MenuManager.instance.mainMenu.onScene) Engine.Frame();
         Engine.RunFor(1.5f);
-        Assert.False(Music.isPlaying);
+        Assert.False(Play.Music.isPlaying);
         Engine.RunFor(1f);
 
-        Assert.True(Music.isPlaying);
+        Assert.True(Play.Music.isPlaying);
         Assert.False(Play.Menus.gdprMenu.onScene);
         Assert.Equal(3, Progress.TotalStars());
         Assert.Equal(1, Progress.LoadLevel(1, 2, "open"));
