@@ -38,6 +38,7 @@ public class HUDMenu : Menu {
     void Update()
     {
         countOfStars.text = Progress.TotalStars().ToString();
+        countOfCoins.text = Progress.Coins.ToString();
         ManualUpdateEnergy();
     }
 

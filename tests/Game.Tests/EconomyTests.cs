@@ -128,6 +128,7 @@ public class EconomyTests
         Assert.True(added.energyIcon.activeSelf && !added.candiesIcon.activeSelf);
         Assert.Equal("Full Energy", added.textIcon.GetComponent<Text>().text);
         Assert.Equal("5/5", hud.countOfEnergy.text);
+        Assert.Equal("50", hud.countOfCoins.text);
         Assert.False(hud.timerOfEnergy.gameObject.activeSelf);
 
         Play.Do("call HUDMenu BT_AddEnergy");

@@ -139,6 +139,8 @@ public class PlayTests
         Assert.Equal(1, Progress.LoadLevel(1, 2, "open"));
         Assert.Equal(10, Progress.Coins);
         Assert.Equal(1, Win.star3.GetInteger("state"));
+        Play.Do("call WinMenu BT_LevelsMenu");
+        Assert.Equal("10", ((HUDMenu)Play.Menus.HUDMenu).countOfCoins.text);
         Play.NoErrors();
     }
 
