@@ -4,7 +4,6 @@
 // key Escape, wait SECONDS, pause, resume, screen, quit.
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -70,23 +69,38 @@ public static class Commands
 
     static void Tap(string name)
     {
-        var button = Find(name)?.GetComponent<Button>();
-        if (button == null) return;
-        if (button.interactable) button.onClick.Invoke();
-        else Console.WriteLine(name + " is not interactable");
+        var g = Find(name);
+        if (g == null) return;
+        var button = g.GetComponent<Button>();
+        if (button == null) Console.WriteLine(name + " has no button");
+        else Press(button);
     }
 
+    static void Press(Button button)
+    {
+        if (!button.gameObject.activeInHierarchy) Console.WriteLine(button.name + " is hidden");
+        else if (!button.interactable) Console.WriteLine(button.name + " is not interactable");
+        else button.onClick.Invoke();
+    }
+
+    /// <summary>A tap on the button whose onClick calls METHOD of NAME, on a menu on screen: the button the
+    /// host built for that handler if it has one, else any handler (BT_...) of the menu.</summary>
     static void Call(string name, string method, string arg)
     {
         var g = Find(name);
         if (g == null || method == null) return;
-        var (target, m) = g.GetComponents<MonoBehaviour>().Select(c => (c, c.GetType().GetMethod(method, BindingFlags.Public | BindingFlags.Instance)))
-            .FirstOrDefault(x => x.Item2 != null);
-        if (target == null) { Console.WriteLine(name + " has no " + method); return; }
-        var ps = m.GetParameters();
-        object value = ps.Length == 0 ? null : arg == null ? ps[0].DefaultValue
-            : ps[0].ParameterType.IsEnum ? Enum.Parse(ps[0].ParameterType, arg) : Convert.ChangeType(arg, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
-        Engine.Call(target, method, value);
+        if (!OnMenu(g.transform)) { Console.WriteLine(name + " is on no menu on screen"); return; }
+        var wired = Scenes.Handlers.Where(h => h.button != null && h.target.gameObject == g && h.method == method).ToList();
+        var buttons = wired.Where(h => h.arg == arg).Select(h => h.button).ToList();
+        var target = g.GetComponents<MonoBehaviour>().FirstOrDefault(c => c.GetType().GetMethod(method) != null);
+        if (buttons.Count > 0) Press(buttons.FirstOrDefault(b => b.gameObject.activeInHierarchy && b.interactable) ?? buttons[0]);
+        else if (wired.Count == 0 && method.StartsWith("BT_") && target != null) Engine.Call(target, method, arg);
+        else Console.WriteLine("no button of " + name + " calls " + method + (arg == null ? "" : " " + arg));
+    }
+
+    static bool OnMenu(Transform t)
+    {
+        return t != null && (t.GetComponent<Menu>() != null || OnMenu(t.parent));
     }
 
     static void Touch(string name)
@@ -107,8 +121,6 @@ public static class Commands
             foreach (var ani in menu.GetComponentsInChildren<Animator>().Where(a => a.gameObject != menu.gameObject && a.GetInteger("state") != 0))
                 Console.WriteLine("  " + Path(ani.transform, menu.transform) + ": state " + ani.GetInteger("state"));
         }
-        var award = UnityEngine.Object.FindObjectOfType<AwardGUI>();
-        if (award != null) Console.WriteLine("[AwardGUI] " + award.header.text + ": " + award.awardName.text);
     }
 
     static string Path(Transform t, Transform root)

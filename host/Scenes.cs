@@ -61,19 +61,34 @@ public static class Scenes
         return c;
     }
 
-    static Button Click(GameObject g, UnityAction onClick)
+    /// <summary>Each button the host built, with the handler and argument that the inspector wires to it.</summary>
+    public static readonly List<(Button button, Component target, string method, string arg)> Handlers = new List<(Button, Component, string, string)>();
+
+    static void Wire(GameObject g, Component target, string method, object arg = null)
     {
         var b = g.GetComponent<Button>() ?? g.AddComponent<Button>();
-        b.onClick.AddListener(onClick);
-        return b;
+        b.onClick.AddListener(() => Engine.Call(target, method, arg));
+        Handlers.Add((b, target, method, arg?.ToString()));
     }
 
-    static GameObject Toggle(Transform menu, int number, UnityAction onClick)
+    static void Buy(Component menu, params (GameObject button, string value)[] buttons)
     {
-        var toggle = Add<BToggle>("Toggle" + number, menu);
+        foreach (var (button, value) in buttons) Wire(button, menu, "BT_Buy", value);
+    }
+
+    static GameObject Toggle(Menu menu, int number)
+    {
+        var toggle = Add<BToggle>("Toggle" + number, menu.transform);
         toggle.toggle = Obj("On", toggle.transform);
-        Click(toggle.gameObject, onClick);
+        Wire(toggle.gameObject, menu, "BT_Toggle", number - 1);
         return toggle.gameObject;
+    }
+
+    static void PageButtons(Menu menu, GameObject left, GameObject right, GameObject noAds)
+    {
+        Wire(left, menu, "BT_Left");
+        Wire(right, menu, "BT_Right");
+        Wire(noAds, menu, "BT_Shop");
     }
 
     static UnityEvent Event(UnityAction action)
@@ -107,7 +122,9 @@ public static class Scenes
 
     static SoundButton SoundButtonOf(Transform parent)
     {
-        return Fill(Add<SoundButton>("SoundButton", parent));
+        var button = Fill(Add<SoundButton>("SoundButton", parent));
+        Wire(button.gameObject, button, "BT_Click");
+        return button;
     }
 
     // ---- Preloader ----
@@ -162,6 +179,7 @@ public static class Scenes
         gm.starsForOpenStage = new List<int> { 0, 30, 60, 90, 120 };
         gm.version = "1.0";
 
+        Handlers.Clear();
         var mm = Add<MenuManager>("MenuManager");
         var canvas = Obj("Canvas").transform;
         gm.mainCanvas = canvas.gameObject.AddComponent<CanvasScaler>();
@@ -223,8 +241,10 @@ public static class Scenes
     {
         var main = MenuOf<MainMenu>(canvas);
         main.soundButton = SoundButtonOf(main.transform);
-        Obj("ButtonFacebook", main.transform);
-        Obj("ButtonRate", main.transform);
+        Wire(Obj("ButtonFacebook", main.transform), main, "BT_FacebookLogin");
+        Wire(Obj("ButtonRate", main.transform), main, "BT_RateMe");
+        Wire(main.trickButton, main, "BT_Ads");
+        main.trickButton.SetActive(false);
         Add<Text>("ButtonPlay", main.transform).gameObject.AddComponent<LocalisedText>().ID = "play";
         mm.mainMenu = main;
 
@@ -242,8 +262,13 @@ public static class Scenes
         var gameSettings = MenuOf<GameSettingsMenu>(canvas);
         gameSettings.soundButton = SoundButtonOf(gameSettings.transform);
         var plate = Obj("Plate", Obj("Plate", gameSettings.transform).transform).transform;
-        Add<LocalisationButton>("Value", Obj("Language", plate).transform).gameObject.AddComponent<Text>();
-        Obj("ButtonCredits", plate);
+        var language = Obj("Language", plate).transform;
+        Add<LocalisationButton>("Value", language).gameObject.AddComponent<Text>();
+        Wire(Obj("Prev", language), gameSettings, "BT_PrevLanguage");
+        Wire(Obj("Next", language), gameSettings, "BT_NextLanguage");
+        Wire(Obj("ButtonCredits", plate), gameSettings, "BT_Credits");
+        Wire(gameSettings._RestorePurchases, gameSettings, "BT_RestorePurchases");
+        Wire(gameSettings._Eula, gameSettings, "BT_EULA");
         mm.gameSettingsMenu = gameSettings;
 
         mm.creditsMenu = MenuOf<CreditsMenu>(canvas);
@@ -254,8 +279,7 @@ public static class Scenes
         (mm.levels1Menu, mm.levels2Menu, mm.levels3Menu, mm.levels4Menu, mm.levels5Menu) = (levels[0], levels[1], levels[2], levels[3], levels[4]);
 
         var shop = MenuOf<ShopMenu>(canvas);
-        shop.buttonAds.AddComponent<Button>();
-        shop.freeCoins.AddComponent<Button>();
+        Buy(shop, (shop.Bt1_text.gameObject, "pack_1"), (shop.Bt2_text.gameObject, "pack_2"), (shop.buttonAds, "no_ads"), (shop.freeCoins, "pack_free"));
         mm.shopMenu = shop;
 
         var inform = MenuOf<InformMenu>(canvas);
@@ -268,17 +292,15 @@ public static class Scenes
         mm.HUDMenu = hud;
 
         var energy = MenuOf<EnergyMenu>(canvas);
-        energy.paidCoins.AddComponent<Button>();
-        energy.freeCoins.AddComponent<Button>();
+        Buy(energy, (energy.paidCoins, "energy_buy"), (energy.freeCoins, "energy_free"));
         mm.energyMenu = energy;
 
         var boosters = MenuOf<BoostersMenu>(canvas);
-        boosters.freeCoins.AddComponent<Button>();
+        Buy(boosters, (boosters.paidCoins_1, "alarmy_buy_1"), (boosters.paidCoins_2, "alarmy_buy_2"), (boosters.freeCoins, "pack_free"));
         mm.boostersMenu = boosters;
 
         var removeAds = MenuOf<RemoveAdsMenu>(canvas);
-        removeAds.buttonAds.AddComponent<Button>();
-        removeAds.freeCoins.AddComponent<Button>();
+        Buy(removeAds, (removeAds.buttonAds, "no_ads"), (removeAds.freeCoins, "pack_free"));
         mm.removeAdsMenu = removeAds;
 
         mm.newBoostersMenu = MenuOf<NewBoosterMenu>(canvas);
@@ -287,6 +309,7 @@ public static class Scenes
         game.cookies = Cookies();
         game.iconCookieUp.AddComponent<Image>();
         game.iconCookieDown.AddComponent<Image>();
+        Wire(game.skipButton, game, "BT_SkipLevel");
         mm.gameMenu = game;
 
         var cartoon = MenuOf<CartoonMenu>(canvas);
@@ -311,7 +334,7 @@ public static class Scenes
         addItems.textIcon.AddComponent<Text>();
         mm.addItemsMenu = addItems;
         var unlock = MenuOf<UnlockTaleMenu>(canvas);
-        unlock.freeCoins.AddComponent<Button>();
+        Buy(unlock, (unlock.paidCoins, "tale_buy"), (unlock.freeCoins, "pack_free"));
         mm.unblockTaleMenu = unlock;
         mm.processingMenu = MenuOf<ProcessingMenu>(canvas);
         mm.skipLevelMenu = MenuOf<SkipLevelMenu>(canvas);
@@ -325,19 +348,19 @@ public static class Scenes
         for (int i = 0; i < 6; i++)
         {
             int stage = i + 1;
-            menu.toggles.Add(Toggle(menu.transform, stage, () => menu.BT_Toggle(stage - 1)));
+            menu.toggles.Add(Toggle(menu, stage));
 
             var page = Fill(Add<Stage>("Stage" + stage, menu.stageMenu.transform));
             page.transform.localPosition = new Vector3(menu.WW * i, 0, 0);
             page.gameObject.AddComponent<Image>();
+            page.countOfStars.transform.SetParent(page.plateStars.transform, false);
             menu.stages.Add(page.gameObject);
-            Click(page.gameObject, () => menu.BT_Stage(stage));
+            Wire(page.gameObject, menu, "BT_Stage", stage);
             page.locker.AddComponent<Animator>();
-            if (stage >= 2 && stage <= 5) Click(page.buttonShop, () => menu.BT_UnlockTale(stage));
+            if (stage >= 2 && stage <= 5) Wire(page.buttonShop, menu, "BT_UnlockTale", stage);
             page.Header.text = stage <= 5 ? "Tale " + stage : "Junior 2";
         }
-        Click(menu.leftButton, menu.BT_Left);
-        Click(menu.rightButton, menu.BT_Right);
+        PageButtons(menu, menu.leftButton, menu.rightButton, menu.buttoNoAds);
         var swipe = menu.gameObject.AddComponent<SwipeStageMenu>();
         (swipe.scriptMenu, swipe.menus) = (menu, menu.stageMenu);
         (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (Event(menu.DoTween), Event(menu.BT_Right), Event(menu.BT_Left));
@@ -352,8 +375,7 @@ public static class Scenes
         int pages = stage == 1 ? 1 : 2;
         for (int p = 0; p < pages; p++)
         {
-            int page = p;
-            menu.toggles.Add(Toggle(menu.transform, p + 1, () => menu.BT_Toggle(page)));
+            menu.toggles.Add(Toggle(menu, p + 1));
             var plate = Obj("Page" + (p + 1), menu.levelsMenu.transform, menu.WW * p);
             menu.levelPlates.Add(plate);
             for (int level = 1; level <= 15; level++)
@@ -365,11 +387,10 @@ public static class Scenes
                     star.transform.SetParent(button.plateStars.transform, false);
                     star.AddComponent<Text>().text = "*";
                 }
-                Click(button.gameObject, button.BT_StartLevel);
+                Wire(button.gameObject, button, "BT_StartLevel");
             }
         }
-        Click(menu.leftButton, menu.BT_Left);
-        Click(menu.rightButton, menu.BT_Right);
+        PageButtons(menu, menu.leftButton, menu.rightButton, menu.buttoNoAds);
         var swipe = menu.gameObject.AddComponent<SwipeLevelsMenu>();
         (swipe.scriptMenu, swipe.menus) = (menu, menu.levelsMenu);
         (swipe.doTween, swipe.BT_Right, swipe.BT_Left) = (Event(menu.DoTween), Event(menu.BT_Right), Event(menu.BT_Left));
@@ -382,6 +403,8 @@ public static class Scenes
         menu.ani.AddEvent(0, "ShowStars", 1).AddEvent(0, "ShowStars", 2).AddEvent(0, "ShowStars", 3).AddEvent(0, "DoCoinAnimation");
         menu.burst_fx = Prefab("StarBurst");
         Obj("PlateMoreGames", menu.transform);
+        Wire(menu.buttoNoAds, menu, "BT_RemoveAds");
+        Wire(menu.oneMoreStar, menu, "BT_OneMoreStar");
         var coins = Add<CoinsAnimation>("CoinsAnimation", menu.transform);
         coins.moveToObject = hud.countOfCoins.gameObject;
         for (int i = 0; i < 10; i++)

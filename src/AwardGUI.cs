@@ -20,6 +20,7 @@ public class AwardGUI : MonoBehaviour
         header.text = title;
         awardName.text = name;
         awardImage.sprite = sprite;
+        Debug.Log("award:" + title + ": " + name);
         gameObject.SetActive(true);
         ani.SetInteger("state", 0);
         StopCoroutine("c_Hide");

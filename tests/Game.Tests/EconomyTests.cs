@@ -33,7 +33,7 @@ public class EconomyTests
     {
         Play.Menu();
         Progress.Ads = 0;
-        Progress.SaveLevel(1, 1, true, new List<int> { 0, 0, 0 }, 0, 0);
+        Progress.SaveLevel(1, 9, true, new List<int> { 0, 0, 0 }, 0, 0);
         string log = Play.Log(() => Play.Do("call MainMenu BT_Play", "call StageMenu BT_UnlockTale 2", "call StageMenu BT_UnlockTale 3",
             "call StageMenu BT_UnlockTale 4", "call StageMenu BT_UnlockTale 5", "call StageMenu BT_Shop",
             "tap Stage1", "call Levels1Menu BT_Shop", "tap 1", "touch Monster", "call WinMenu BT_Shop"));
@@ -50,11 +50,11 @@ public class EconomyTests
     [Fact]
     public void APayingStoreGrantsCandyPacksNoAdsAndTales()
     {
-        Play.Menu();
-        Progress.Ads = 0;
+        Away(5, 4, 0, () => Progress.Ads = 0);
         Play.Do("call MainMenu BT_Play");
         UnityPurchasing.pays = id => true;
-        Play.Do("call StageMenu BT_UnlockTale 3", "call StageMenu BT_Shop", "call StoreManager Buy 500", "call StoreManager Buy 2000");
+        Play.Do("call StageMenu BT_UnlockTale 3", "call StageMenu BT_Shop", "call HUDMenu BT_AddEnergy", "call EnergyMenu BT_Buy energy_buy",
+            "call ShopMenu BT_Buy pack_1", "call ShopMenu BT_Buy pack_2");
 
         Assert.True(Progress.GetTale(3));
         Assert.False(Progress.GetTale(2));
@@ -267,19 +267,21 @@ public class EconomyTests
     [Fact]
     public void RemoveAdsMenuOffersTheBuyAndATimedVideoWithTheirEvents()
     {
-        Play.Level();
-        Play.Do("touch Monster");
+        Play.Menu();
+        Progress.Ads = 0;
+        Progress.SetTale(2);
+        Play.Do("call MainMenu BT_Play", "tap Stage2", "call CartoonMenu BT_Skip", "touch Monster");
         var menu = (RemoveAdsMenu)Play.Menus.removeAdsMenu;
         string log = Play.Log(() => Play.Do("call WinMenu BT_RemoveAds"));
-        Assert.Contains("Analytics: buttonAds_Clicked {stage=1, level=1}", log);
+        Assert.Contains("Analytics: buttonAds_Clicked {stage=2, level=1}", log);
         Assert.Equal("Watch Video to keep ads for 30 minutes", menu.Value2_Description_text.text);
         Assert.Equal("$0.99", menu.Bt1_text.text);
         Assert.Equal("Free", menu.Bt2_text.text);
         Assert.True(Enabled(menu.freeCoins));
 
         log = Play.Log(() => Play.Do("call RemoveAdsMenu BT_Buy no_ads", "call RemoveAdsMenu BT_Buy pack_free"));
-        Assert.Contains("Billing: purchase noads\nPurchase of noads failed: PaymentDeclined\nAnalytics: buttonAds_Buy {stage=1, level=1}", log);
-        Assert.Contains("Analytics: buttonAds_WatchVideo {stage=1, level=1}", log);
+        Assert.Contains("Billing: purchase noads\nPurchase of noads failed: PaymentDeclined\nAnalytics: buttonAds_Buy {stage=2, level=1}", log);
+        Assert.Contains("Analytics: buttonAds_WatchVideo {stage=2, level=1}", log);
 
         TimerVideoTrick.instance.SetTimer();
         Engine.Frame();

@@ -43,7 +43,8 @@ public class ExtrasTests
     public void RateMenuStopsTimeAndOkOpensTheStorePageAndCloses()
     {
         Play.Menu();
-        Play.Do("call MainMenu BT_RateMe");
+        var main = (MainMenu)Play.Menus.mainMenu;
+        Play.Run(main.BT_RateMe);
         Assert.True(Rate.onScene);
         Assert.Equal(0f, Time.timeScale);
 
@@ -52,7 +53,7 @@ public class ExtrasTests
         Assert.False(Rate.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
-        Play.Do("call MainMenu BT_RateMe");
+        Play.Run(main.BT_RateMe);
         log = Play.Log(() => Play.Do("call RateMenu BT_Close"));
         Assert.DoesNotContain("OpenURL", log);
         Assert.False(Rate.gameObject.activeSelf);
@@ -213,7 +214,7 @@ public class ExtrasTests
 
         string log = Play.Log(() => Play.Do("call MainMenu BT_Liderboard"));
         Assert.Contains("Social: ShowLeaderboardUI", log);
-        log = Play.Log(() => { SocialManager.BT_ShowAchievements(); Play.Do("call SocialManager BT_Authenticate"); });
+        log = Play.Log(() => { SocialManager.BT_ShowAchievements(); Play.Run(SocialManager.instance.BT_Authenticate); });
         Assert.Equal(2, log.Split("Social: sign-in failed").Length - 1);
         Assert.Contains("OnProcessAuthentication: False", log);
         Assert.DoesNotContain("ShowAchievementsUI", log);
@@ -281,7 +282,7 @@ public class ExtrasTests
         Assert.True(Play.Menus.gameMenu.onScene);
         Assert.Equal(1f, Time.timeScale);
 
-        Play.Do("call Screenshoter MakeScreenshot");
+        Play.Run(() => Engine.Call(Play.Find<Screenshoter>(), "MakeScreenshot"));
         Assert.Equal("Screenshot_1.png", ScreenCapture.lastScreenshot);
         Play.NoErrors();
     }
@@ -292,7 +293,7 @@ public class ExtrasTests
         Play.Menu();
         var promo = CrossPromoManager.instance;
         promo.urlPromo = Promo(true, 0);
-        Play.Do("call CrossPromoManager Init");
+        Play.Run(promo.Init);
         Assert.Equal((320, 100), (promo.plate.sprite.texture.width, promo.plate.sprite.texture.height));
 
         Engine.Call(promo, "Show");
@@ -301,7 +302,7 @@ public class ExtrasTests
         Engine.RunFor(0.2f);
         Assert.Equal(1, promo.ani.GetInteger("state"));
 
-        string log = Play.Log(() => Play.Do("call CrossPromoManager BT_Click", "call CrossPromoManager BT_Close"));
+        string log = Play.Log(() => Play.Run(() => { promo.BT_Click(); promo.BT_Close(); }));
         Assert.Contains("OpenURL: market://details?id=com.samplestudio.snoring", log);
         Assert.False(promo.gameObject.activeSelf);
         Play.NoErrors();
@@ -313,17 +314,17 @@ public class ExtrasTests
         Play.Menu();
         var promo = CrossPromoManager.instance;
         promo.urlPromo = Promo(true, 3);
-        Play.Do("call CrossPromoManager Init");
+        Play.Run(promo.Init);
         Assert.Null(promo.plate.sprite);
         Assert.Equal(3, promo.loaded);
 
         PlayerPrefs.SetString("startDate", DateTime.Now.AddDays(-3).ToString());
-        Play.Do("call CrossPromoManager Init");
+        Play.Run(promo.Init);
         Assert.Equal(320, promo.plate.sprite.texture.width);
 
         promo.plate.sprite = null;
         promo.urlPromo = Promo(false, 0);
-        Play.Do("call CrossPromoManager Init");
+        Play.Run(promo.Init);
         Assert.Null(promo.plate.sprite);
         Play.NoErrors();
     }
@@ -379,7 +380,9 @@ public class ExtrasTests
         Assert.Contains("show:AddItemsMenu", shown);
         Assert.False(Play.Menus.addItemsMenu.gameObject.activeSelf);
 
-        Play.Do("tap Stage1", "call CartoonMenu BT_Skip", "call GameMenu BT_SkipLevel", "call SkipLevelMenu BT_Ok");
+        Play.Do("tap Stage1", "call CartoonMenu BT_Skip");
+        Play.Run(Play.GameMenu.BT_SkipLevel);
+        Play.Do("call SkipLevelMenu BT_Ok");
         var inform = Play.Menus.informMenu;
         Assert.True(inform.onScene);
         Assert.Equal(0f, Time.timeScale);

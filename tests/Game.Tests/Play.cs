@@ -39,6 +39,13 @@ public static class Play
         foreach (var line in lines) Commands.Run(line);
     }
 
+    /// <summary>What a caller that no button is (a hidden button, a menu nothing opens) would do, then frames until idle.</summary>
+    public static void Run(System.Action missingCaller)
+    {
+        missingCaller();
+        Engine.RunUntilIdle(Scenes.Tweening);
+    }
+
     public static T Find<T>() where T : Object { return Object.FindObjectOfType<T>(); }
     public static GameObject Obj(string name) { return GameObject.Find(name); }
     public static MenuManager Menus { get { return MenuManager.instance; } }

@@ -27,6 +27,7 @@ public class PlayTests
         Assert.True(Play.StageMenu.onScene);
         Assert.True(Play.StageMenu.stages[1].GetComponent<Button>().interactable);
         Assert.False(Page(1).locker.activeSelf);
+        Assert.False(Page(1).countOfStars.gameObject.activeInHierarchy);
         Assert.True(Play.StageMenu.stages[2].GetComponent<Button>().interactable);
         Assert.False(Play.StageMenu.stages[3].GetComponent<Button>().interactable);
         Assert.True(Page(3).locker.activeSelf);
@@ -63,7 +64,7 @@ public class PlayTests
         Assert.True(((CartoonMenu)Play.Menus.cartoonMenu).tileName.gameObject.activeSelf);
         Assert.True(Play.Obj("Background1").activeSelf);
 
-        Play.Do("call Cartoon BT_Close");
+        Play.Do("call CartoonMenu BT_Skip");
         Assert.False(Loaded("Cartoon_1"));
         Assert.True(Loaded("Level_1_1"));
         Assert.True(Play.GameMenu.onScene);
@@ -75,7 +76,7 @@ public class PlayTests
     public void ATaleWithMoreLevelsOpenShowsItsLevelsMenuAndTheLastPageOpensTheSecondGame()
     {
         Play.Menu();
-        Stars(1, 1);
+        Stars(1, 9);
         Play.Do("call MainMenu BT_Play", "tap Stage1");
         Assert.True(Play.Menus.levels1Menu.onScene);
         Assert.False(Loaded("Cartoon_1"));
@@ -124,8 +125,11 @@ public class PlayTests
     public void PoppingTheMonsterDropsJuniorThroughTheCookieOntoSeniorForThreeStars()
     {
         Play.Level();
-        Play.Do("touch Monster");
+        string log = Play.Log(() => Play.Do("touch Monster"));
 
+        string award = "award:" + LocalisationManager.GetValue("got_award") + ": ";
+        Assert.Contains(award + "First Pop\n", log);
+        Assert.Contains(award + "Wake Up!\n", log);
         Assert.Equal("0", Play.GameMenu.iconTapText.text);
         Assert.Equal(1, Universe.instance.tutorialQue);
         Assert.True(SocialManager.instance.getAchievementByName("pop1").isOpen);
@@ -302,7 +306,8 @@ public class PlayTests
     {
         Play.Level();
         AdsManager.instance.isFake = true;
-        Play.Do("call GameMenu BT_SkipLevel", "call SkipLevelMenu BT_Ok");
+        Play.Run(Play.GameMenu.BT_SkipLevel);
+        Play.Do("call SkipLevelMenu BT_Ok");
 
         Assert.Equal(2, Progress.Alarmy);
         var camera = Camera.main;
@@ -321,7 +326,7 @@ public class PlayTests
     public void SkippingWithoutAVideoSaysSo()
     {
         Play.Level();
-        Play.Do("call GameMenu BT_SkipLevel");
+        Play.Run(Play.GameMenu.BT_SkipLevel);
         Assert.Equal(0f, Time.timeScale);
         Play.Do("call SkipLevelMenu BT_Ok");
         Assert.True(Play.Menus.informMenu.onScene);

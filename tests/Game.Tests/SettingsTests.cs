@@ -176,7 +176,8 @@ public class SettingsTests
         Play.Menu();
         UnityPurchasing.owned = () => new[] { "World4", "500" };
         Play.Do("call MainMenu BT_Settings");
-        string log = Play.Log(() => Play.Do("call GameSettingsMenu BT_RestorePurchases", "call GameSettingsMenu BT_EULA"));
+        var settings = (GameSettingsMenu)Play.Menus.gameSettingsMenu;
+        string log = Play.Log(() => Play.Run(() => { settings.BT_RestorePurchases(); settings.BT_EULA(); }));
         Assert.True(Progress.GetTale(4));
         Assert.Equal(0, Progress.Coins);
         Assert.Contains("OpenURL: http://dalvetix.com/PrivacyPolicy.html", log);
@@ -209,7 +210,8 @@ public class SettingsTests
     {
         Play.Menu();
         var debug = (DebugMenu)Play.Menus.debugMenu;
-        Play.Do("call MainMenu BT_Ads", "call DebugMenu BT_OpenLevels");
+        Play.Run(((MainMenu)Play.Menus.mainMenu).BT_Ads);
+        Play.Do("call DebugMenu BT_OpenLevels");
         foreach (var (stage, last) in new[] { (1, 15), (2, 30), (5, 30) })
             Assert.Equal(new[] { 1, 1, 1, 1 }, new[] { "open", "star1", "star2", "star3" }.Select(v => Progress.LoadLevel(stage, last, v)));
 
