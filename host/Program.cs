@@ -50,8 +50,12 @@ public static class Commands
                 if (target == "right") (from, to) = (to, from);
                 EasyTouch.Swipe(new Vector2(from, Screen.height / 2), new Vector2(to, Screen.height / 2));
                 break;
-            case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), target, true)); break;
-            case "wait": Engine.RunFor(float.Parse(target, System.Globalization.CultureInfo.InvariantCulture)); break;
+            case "key":
+                if (!Enum.TryParse(target, true, out KeyCode key) || !Enum.IsDefined(typeof(KeyCode), key)) { Console.WriteLine("unknown key: " + target); return; }
+                Input.PressKey(key); break;
+            case "wait":
+                if (!float.TryParse(target, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float seconds)) { Console.WriteLine("wait needs a number of seconds"); return; }
+                Engine.RunFor(seconds); break;
             case "pause": Engine.Broadcast("OnApplicationPause", true); break;
             case "resume": Engine.Broadcast("OnApplicationPause", false); break;
             case "screen": PrintScreen(); return;

@@ -61,6 +61,7 @@ public class HUDMenu : Menu {
         else
         {
             timerOfEnergy.gameObject.SetActive(true);
+            timerOfEnergy.text = EnergyTimer.instance.timer;
         }
 
         countOfEnergy.text = Progress.Energy.ToString() + "/" + GameManager.instance.countOfEnergy;

@@ -106,6 +106,7 @@ public class EconomyTests
         var hud = (HUDMenu)Play.Menus.HUDMenu;
         Assert.Equal("3/5", hud.countOfEnergy.text);
         Assert.True(hud.timerOfEnergy.gameObject.activeSelf);
+        Assert.Matches(@"^1[45]:\d\d$", hud.timerOfEnergy.text);
 
         Play.Do("call HUDMenu BT_AddEnergy");
         Assert.Equal(new[] { "Energy", "Do you want to refill energy?", "100", "Every 20 minutes you'll refill +1 point of energy." },

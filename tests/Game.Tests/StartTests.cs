@@ -119,7 +119,7 @@ public class StartTests
         Play.Menu();
         string log = Play.Log(() => Play.Do("call GameManager BT_Buy_World5", "call MainMenu BT_RateMe", "call MainMenu Show", "call MainMenu BT_Play",
             "call StageMenu BT_Stage 3", "tap Stage3", "call StageMenu BT_Stage 9", "call HUDMenu BT_AddEnergy", "tap paidCoins",
-            "call EnergyMenu BT_Buy energy_buy", "tap Header_text"));
+            "call EnergyMenu BT_Buy energy_buy", "tap Header_text", "key Foo", "wait x", "wait"));
 
         Assert.Contains("GameManager is on no menu on screen\n", log);
         Assert.Contains("ButtonRate is hidden\n", log);
@@ -128,6 +128,8 @@ public class StartTests
         Assert.Contains("no button of StageMenu calls BT_Stage 9\n", log);
         Assert.Equal(2, log.Split("paidCoins is not interactable\n").Length - 1);
         Assert.Contains("Header_text has no button\n", log);
+        Assert.Contains("unknown key: Foo\n", log);
+        Assert.Equal(2, log.Split("wait needs a number of seconds\n").Length - 1);
         Assert.False(Progress.GetTale(5) || Play.Menus.rateMenu.onScene || Play.Menus.shopMenu.onScene);
         Assert.True(Play.Menus.energyMenu.onScene);
         Assert.Equal(0, GameManager.instance.currentStage);
