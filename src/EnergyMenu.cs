@@ -57,6 +57,10 @@ public class EnergyMenu : Menu {
         {
             Header_text.text = "Energy is over";
             Description_text.text = "Do you want to refill energy?";
+            paidCoins.GetComponent<Button>().interactable = true;
+            Color tempColor = paidCoinsImage.color;
+            tempColor.a = 1f;
+            paidCoinsImage.color = tempColor;
         }
 
         Value1_Description_text.text = "Restore full energy";

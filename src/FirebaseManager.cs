@@ -18,6 +18,8 @@ public class FirebaseManager : MonoBehaviour
 
 	public int starCoef = 0;
 
+	private int appliedStarCoef = 0;
+
 	public int adsWaitTime = 60;
 
 	public int adsRewardedDay = 5;
@@ -95,8 +97,9 @@ public class FirebaseManager : MonoBehaviour
 	{
 		for (int i = 0; i < GameManager.instance.starsForOpenStage.Count; i++)
 		{
-			GameManager.instance.starsForOpenStage[i] = GameManager.instance.starsForOpenStage[i] + starCoef;
+			GameManager.instance.starsForOpenStage[i] = GameManager.instance.starsForOpenStage[i] + starCoef - appliedStarCoef;
 		}
+		appliedStarCoef = starCoef;
 	}
 
 	System.Threading.Tasks.Task FetchDataAsync()
@@ -108,7 +111,7 @@ public class FirebaseManager : MonoBehaviour
 
 		var fetchTask =
 		FirebaseRemoteConfig.FetchAsync(System.TimeSpan.Zero);
-		return fetchTask.ContinueWith(FetchComplete);
+		return fetchTask.ContinueWith(FetchComplete, System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
 	}
 
 	void FetchComplete(System.Threading.Tasks.Task fetchTask)

@@ -295,7 +295,7 @@ public class LevelsMenu : Menu
 	{
 		if (canSwipe && canSwipeManual)
 		{
-			float dragWay = Mathf.Abs(gesture.startPosition.x - gesture.position.x);
+			float dragWay = Mathf.Abs(gesture.startPosition.x - gesture.position.x) / coefScreen;
 			if (dragWay > WW / 2.5f)
 			{
 				
@@ -331,7 +331,7 @@ public class LevelsMenu : Menu
 
 	void On_Swipe(Gesture gesture)
 	{
-		if (canSwipeManual)
+		if (canSwipe && canSwipeManual)
 		{
 			float dragWay = (-(gesture.startPosition.x - gesture.position.x)) / coefScreen;
 			float moveStopper = (dragWay / coefScreen) / 2;
@@ -357,7 +357,7 @@ public class LevelsMenu : Menu
 						levelsMenu.transform.localPosition.y,
 						levelsMenu.transform.localPosition.z);
 				}
-				else if (curToggle == countOfStages)
+				else if (curToggle == countOfStages - 1)
 				{
 					if (sign > 0)
 						levelsMenu.transform.localPosition = new Vector3(

@@ -38,9 +38,9 @@ public class Preloader : MonoBehaviour {
 		}
 		float mult = 1f;
 		if (w > 1920) {
-			mult = (1f / (Display.main.systemWidth / 1920f));
+			mult = (1f / (w / 1920f));
 		} else if (w > 1280 && w < 1920) {
-			mult = (1f / (Display.main.systemWidth / 1280f));
+			mult = (1f / (w / 1280f));
 		} else {
 			mult = 1f;
 		}

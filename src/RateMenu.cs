@@ -56,7 +56,7 @@ public class RateMenu : Menu
     public void BT_Close()
     {
         goToRateIt = false;
-        AnalyticsManager.Send("Rate Menu OK", new Dictionary<string, object>()
+        AnalyticsManager.Send("Rate Menu CANCEL", new Dictionary<string, object>()
         {
             { "Level", GameManager.instance.currentLevel}
         });
@@ -72,7 +72,7 @@ public class RateMenu : Menu
         LinksManager.RateIt();
         BT_Close();
         goToRateIt = true;
-        AnalyticsManager.Send("Rate Menu CANCEL", new Dictionary<string, object>()
+        AnalyticsManager.Send("Rate Menu OK", new Dictionary<string, object>()
         {
             { "Level", GameManager.instance.currentLevel}
         });

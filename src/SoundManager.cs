@@ -102,7 +102,7 @@ public class SoundManager : MonoBehaviour {
 		AudioClip clip = GetClip (music);
 		if (clip != null) {
 			
-			musicAudioOut.loop = true;
+			musicAudioOut.loop = loop;
 			musicAudioOut.clip = clip;
 			musicAudioOut.Play ();
 		}
@@ -231,7 +231,7 @@ public class SoundManager : MonoBehaviour {
 //проверяем пауза ли это или проигрывается
 	void CheckStopedSounds(List<GameObject> soundClips){
 		foreach (GameObject go in soundClips) {
-			if (!go.GetComponent<SoundCell> ().toRemove) {
+			if (go != null && !go.GetComponent<SoundCell> ().toRemove) {
 				if (go.GetComponent<SoundCell> ().pause) {
 					go.GetComponent<AudioSource> ().Pause ();
 				} else {
@@ -260,7 +260,7 @@ public class SoundManager : MonoBehaviour {
 //очищаем массив
 	void RemoveStopedSounds(List<GameObject> soundClips){
 		for (int i = 0; i < soundClips.Count; i++) {
-			if (soundClips [i].GetComponent<SoundCell> ().toRemove) {
+			if (soundClips [i] == null || soundClips [i].GetComponent<SoundCell> ().toRemove) {
 				Destroy (soundClips [i]);
 				soundClips.RemoveAt (i);
 				i--;

@@ -400,7 +400,7 @@ public class StageMenu :Menu {
 
         if (canSwipe && canSwipeManual)
         {
-            if (Mathf.Abs(gesture.startPosition.x - gesture.position.x) > WW / 2.5f)
+            if (Mathf.Abs(gesture.startPosition.x - gesture.position.x) / coefScreen > WW / 2.5f)
             {
                 if (gesture.swipe.ToString() == "Left")
                 {
@@ -441,7 +441,7 @@ public class StageMenu :Menu {
 
     void On_Swipe(Gesture gesture)
     {
-        if (canSwipeManual)
+        if (canSwipe && canSwipeManual)
         {
             float diff = -(gesture.startPosition.x - gesture.position.x) / coefScreen;
             float changeLim = (diff / coefScreen) / 2;

@@ -13,8 +13,8 @@ using UnityEngine;
 public class SwipeLevelsMenu : MonoBehaviour
 {
     /// <summary>
-    /// Cleared by Canswipe for 0.5 s after each swipe end; only On_SwipeEnd checks it, so dragging
-    /// still moves the pages meanwhile.
+    /// Cleared by Canswipe for 0.5 s after each swipe end; On_Swipe and On_SwipeEnd check it, so
+    /// dragging does not move the pages meanwhile.
     /// </summary>
     public bool canSwipe;
     private bool canSwipeManual = true;
@@ -91,10 +91,10 @@ public class SwipeLevelsMenu : MonoBehaviour
     {
         if (canSwipe && canSwipeManual)
         {
-            float length = Mathf.Abs(gesture.startPosition.x - gesture.position.x);
+            float length = Mathf.Abs(gesture.startPosition.x - gesture.position.x) / coefScreen;
 
-            // Only drags longer than WW / 2.2 screen pixels turn the page; with WW 1080 that is
-            // about 491 pixels, and shorter ones go back.
+            // Only drags longer than WW / 2.2 menu units turn the page; with WW 1080 that is
+            // about 491 units, and shorter ones go back.
             if (length > WW / 2.2f)
             {
                 // A leftward swipe reveals the page to the right, hence the crossed event names;
@@ -132,7 +132,7 @@ public class SwipeLevelsMenu : MonoBehaviour
 
     private void On_Swipe(Gesture gesture)
     {
-        if (canSwipeManual)
+        if (canSwipe && canSwipeManual)
         {
             // Finger travel since the swipe began, in menu units, positive when the finger moves
             // right; e.g. coefScreen 2 and a 400-pixel drag to the left give -200.
@@ -170,9 +170,9 @@ public class SwipeLevelsMenu : MonoBehaviour
                         menus.transform.localPosition = new Vector3(-WW * scriptMenu.curToggle + realPosition, menus.transform.localPosition.y, menus.transform.localPosition.z);
                     }
                 }
-                else if(scriptMenu.curToggle == countOfStages)
+                else if(scriptMenu.curToggle == countOfStages - 1)
                 {
-                    // On the last page, index countOfStages, the leftward drag is the one held
+                    // On the last page, index countOfStages - 1, the leftward drag is the one held
                     // back.
                     if (temp > 0)
                     {

@@ -94,9 +94,9 @@ public class SwipeStageMenu : MonoBehaviour
         // Releases during Canswipe's half-second pause are ignored entirely.
         if (canSwipe && canSwipeManual)
         {
-            // Horizontal distance in screen pixels regardless of sign; the direction comes from
+            // Horizontal distance in local units regardless of sign; the direction comes from
             // gesture.swipe instead.
-            float length = Mathf.Abs(gesture.startPosition.x - gesture.position.x);
+            float length = Mathf.Abs(gesture.startPosition.x - gesture.position.x) / coefScreen;
 
             if (length > WW / 2.2f)
             {
@@ -134,7 +134,7 @@ public class SwipeStageMenu : MonoBehaviour
 
     private void On_Swipe(Gesture gesture)
     {
-        if (canSwipeManual)
+        if (canSwipe && canSwipeManual)
         {
             // Negated so a rightward drag gives a positive offset, matching the menus moving right
             // to show earlier pages.

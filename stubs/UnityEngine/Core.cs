@@ -67,8 +67,8 @@ namespace UnityEngine
     public class Display
     {
         public static Display main { get; } = new Display();
-        public int systemWidth { get { return 1080; } }
-        public int systemHeight { get { return 1920; } }
+        public int systemWidth { get; set; } = 1080;
+        public int systemHeight { get; set; } = 1920;
     }
 
     public enum RuntimePlatform { WindowsEditor, IPhonePlayer, Android }

@@ -461,6 +461,7 @@ namespace UnityEngine
             Physics2D.Reset();
             Application.quitRequested = false;
             Screen.SetResolution(1080, 1920, true);
+            (Display.main.systemWidth, Display.main.systemHeight) = (1080, 1920);
         }
     }
 

@@ -9,6 +9,11 @@ using System.Reflection;
 
 namespace UnityEngine
 {
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class Object
     {
         internal bool destroyed;
@@ -108,7 +113,11 @@ namespace UnityEngine
             else if (!was && now) Engine.Activated(this);
         }
 
-        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public T GetComponent<T>()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type 'GameObject' has been destroyed but you are still trying to access it.");
+            return components.OfType<T>().FirstOrDefault();
+        }
 
         public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 

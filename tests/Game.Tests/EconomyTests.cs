@@ -136,6 +136,14 @@ public class EconomyTests
         Assert.Equal("Looks like you have enough energy!", EnergyMenu.Description_text.text);
         Assert.False(Enabled(EnergyMenu.paidCoins) || Enabled(EnergyMenu.freeCoins));
         Assert.Equal(0.3f, EnergyMenu.paidCoinsImage.color.a, 3);
+
+        // Shown later as the energy-over menu, its candies button can be tapped again.
+        Play.Do("call EnergyMenu BT_Close", "tap Stage1", "call CartoonMenu BT_Skip");
+        Progress.Energy = 0;
+        Universe.instance.StartCoroutine("c_ShowEnergyMenu", 0f);
+        Play.Do("wait 0.1");
+        Assert.True(Enabled(EnergyMenu.paidCoins));
+        Assert.Equal(1f, EnergyMenu.paidCoinsImage.color.a, 3);
         Play.NoErrors();
     }
 

@@ -50,12 +50,15 @@ public class ExtrasTests
 
         string log = Play.Log(() => Play.Do("call RateMenu BT_OK"));
         Assert.Contains("OpenURL: market://details?id=com.samplestudio.junior", log);
+        Assert.Contains("Analytics: Rate Menu OK {", log);
         Assert.False(Rate.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
 
         Play.Run(main.BT_RateMe);
         log = Play.Log(() => Play.Do("call RateMenu BT_Close"));
         Assert.DoesNotContain("OpenURL", log);
+        Assert.Contains("Analytics: Rate Menu CANCEL {", log);
+        Assert.DoesNotContain("Rate Menu OK", log);
         Assert.False(Rate.gameObject.activeSelf);
         Assert.Equal(1f, Time.timeScale);
         Assert.False(Progress.Rated);

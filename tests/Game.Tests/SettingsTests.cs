@@ -62,7 +62,13 @@ public class SettingsTests
     [Fact]
     public void SoundManagerPausesMusicAndGameChannelsStopsByIdDropsFinishedSoundsAndClearsOnLevelChange()
     {
-        Play.Level();
+        // A sound made while the preloader's scene is active is dropped when that scene unloads.
+        Play.Menu();
+        Sound.PlayFX("cookie");
+        Play.Run(Play.Find<Preloader>().Desrtoy);
+        Play.NoErrors();
+
+        Play.Do("call MainMenu BT_Play", "tap Stage1", "call CartoonMenu BT_Skip");
         Sound.PlayFX("elevator_loop", SoundManager.SoundFXChannel.First, true, "loop");
         Sound.PlayFX("portal_loop", SoundManager.SoundFXChannel.Second, true);
         Sound.PlayFX("tapByOther", SoundManager.SoundFXChannel.Third, true);

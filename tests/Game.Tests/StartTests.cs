@@ -44,11 +44,12 @@ public class StartTests
         PlayerPrefs.UseFile(null);
         Scenes.Register();
         Screen.SetResolution(1440, 2560, true);
+        (Display.main.systemWidth, Display.main.systemHeight) = (1440, 2560);
         SceneManager.LoadScene("Preloader");
         Engine.Frame();
 
-        Assert.Equal(1920, Screen.width);
-        Assert.Equal(3413, Screen.height);
+        Assert.Equal(1080, Screen.width);
+        Assert.Equal(1920, Screen.height);
     }
 
     [Fact]
