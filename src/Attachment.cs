@@ -7,6 +7,6 @@ public class Attachment : MonoBehaviour {
 
 	public void AddAttachementOnScene () {
 		GameObject temp = Instantiate(attachement);
-		temp.transform.position = gameObject.transform.localPosition;
+		temp.transform.position = gameObject.transform.position;
 	}
 }

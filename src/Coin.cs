@@ -30,7 +30,7 @@ public class Coin : MonoBehaviour
 	public void MoveToPosition()
 	{
 		gameObject.transform.localPosition = Vector3.zero;
-		StartCoroutine(cMoveToPosition());
+		StartCoroutine("cMoveToPosition");
 	}
 
 	private IEnumerator cMoveToPosition()

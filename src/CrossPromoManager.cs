@@ -69,6 +69,7 @@ public class CrossPromoManager : MonoBehaviour {
 	IEnumerator Load () {
 		WWW wwwGlob = new WWW (urlPromo);
 		yield return wwwGlob;
+		if (!string.IsNullOrEmpty (wwwGlob.error)) yield break;
 
 		if (wwwGlob.isDone) {
 			loaded++;

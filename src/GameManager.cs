@@ -390,7 +390,6 @@ public class GameManager : MonoBehaviour
 		MenuManager.instance.HUDMenu.Hide();
 		MenuManager.instance.gameMenu.Show();
 		instance.RestartLevel();
-		countOfRestarts++;
     }
 
 	private void sh_Next()

@@ -63,6 +63,7 @@ public class Portal : MonoBehaviour
     IEnumerator CancelTeleporting(Collider2D coll)
     {
         yield return new WaitForSeconds(0.5f);
+        if (coll == null) yield break;
         if (coll.gameObject.GetComponent<Monster>())
         {
           

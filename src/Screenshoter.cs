@@ -1,8 +1,9 @@
 /*
  * Captures screenshots during play. MakeScreenshot hides the game menu if it is shown, sets
  * timeScale to 0 and starts a coroutine. The coroutine saves the screen at three times resolution,
- * waits one real-time second, then shows the menu and resumes time. Screenshot walks stages 4 and
- * 5 level by level, loading or advancing each level and capturing it after a one-second wait.
+ * waits one real-time second, then shows the menu again if it hid it and resumes time. Screenshot
+ * walks stages 4 and 5 level by level, loading or advancing each level and capturing it after a
+ * one-second wait.
  */
 using System.Collections;
 using UnityEngine;
@@ -14,10 +15,12 @@ public class Screenshoter : MonoBehaviour
     /// component is created.
     /// </summary>
     int count = 0;
+    bool menuWasShown;
 
     public void MakeScreenshot()
     {
-        if (MenuManager.instance.gameMenu.onScene)
+        menuWasShown = MenuManager.instance.gameMenu.onScene;
+        if (menuWasShown)
             MenuManager.instance.gameMenu.Hide();
         Time.timeScale = 0;
         StartCoroutine(ScreenshotUnPause());
@@ -31,7 +34,8 @@ public class Screenshoter : MonoBehaviour
         // A real-time wait is needed because timeScale is 0 here, and a scaled wait would never
         // finish.
         yield return new WaitForSecondsRealtime(1);
-        MenuManager.instance.gameMenu.Show();
+        if (menuWasShown)
+            MenuManager.instance.gameMenu.Show();
 
         Time.timeScale = 1;
     }

@@ -206,7 +206,7 @@ public class SocialManager : MonoBehaviour {
 						break;
 					}
 				}
-				if (getAchievementData (id).countOfSteps == 1) {
+				if (getAchievementData (id)?.countOfSteps == 1) {
 					
 				}
 			}

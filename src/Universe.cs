@@ -200,7 +200,7 @@ public class Universe : MonoBehaviour {
 
 	void Update () {
 
-		if (GameManager.instance == null && Input.GetKey(KeyCode.R)) {
+		if (GameManager.instance == null && Input.GetKeyDown(KeyCode.R)) {
 			Restart ();
 		}
 
