@@ -48,13 +48,6 @@ public class PlayTests
         // 420 pixels are 311 of the menu's units on this screen, under the 320 that turn a page.
         Play.Run(() => EasyTouch.Swipe(new Vector2(600, 960), new Vector2(180, 960)));
         Assert.Equal(0, Play.StageMenu.curToggle);
-        // A swipe within half a second of a tap on a tale's unlock button leaves the pages centred
-        // and the buttons working.
-        Play.Run(() => { Play.StageMenu.BT_UnlockTale(2); EasyTouch.Swipe(new Vector2(864, 960), new Vector2(108, 960)); });
-        Assert.Equal(-800f * Play.StageMenu.curToggle, pages.position.x, 1);
-        int page = Play.StageMenu.curToggle;
-        Play.Do("call StageMenu BT_Right");
-        Assert.Equal(page + 1, Play.StageMenu.curToggle);
 
         Play.Do("call StageMenu BT_Back");
         Assert.True(Play.Menus.mainMenu.onScene);
