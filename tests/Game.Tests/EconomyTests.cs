@@ -14,6 +14,8 @@ public class EconomyTests
     static bool Enabled(GameObject button) { return button.GetComponent<Button>().interactable; }
     static string Ago(double minutes) { return DateTime.Now.AddMinutes(-minutes).ToString(); }
     static double MinutesSince(string time) { return (DateTime.Now - Convert.ToDateTime(time)).TotalMinutes; }
+    /// <summary>In a level, the energy-over menu comes up as the level's own coroutine shows it.</summary>
+    static void Over() { Universe.instance.StartCoroutine("c_ShowEnergyMenu", 0f); Play.Do("wait 0.1"); }
 
     /// <summary>A player who closed the game `minutes` ago with this energy and these candies (at most 300), then starts it again.</summary>
     static void Away(double minutes, int energy, int coins = 0, Action more = null)
@@ -140,8 +142,7 @@ public class EconomyTests
         // Shown later as the energy-over menu, its candies button can be tapped again.
         Play.Do("call EnergyMenu BT_Close", "tap Stage1", "call CartoonMenu BT_Skip");
         Progress.Energy = 0;
-        Universe.instance.StartCoroutine("c_ShowEnergyMenu", 0f);
-        Play.Do("wait 0.1");
+        Over();
         Assert.True(Enabled(EnergyMenu.paidCoins));
         Assert.Equal(1f, EnergyMenu.paidCoinsImage.color.a, 3);
         Play.NoErrors();
@@ -152,7 +153,6 @@ public class EconomyTests
     {
         Away(0, 1, 100);
         Play.Do("call MainMenu BT_Play", "tap Stage1", "call CartoonMenu BT_Skip");
-        void Over() { Universe.instance.StartCoroutine("c_ShowEnergyMenu", 0f); Play.Do("wait 0.1"); }
         Over();
         Assert.Equal("Energy is over", EnergyMenu.Header_text.text);
         Assert.Equal(0f, Time.timeScale);
