@@ -35,8 +35,8 @@ public class Jenny : MonoBehaviour {
 				Universe.instance.isDoings = true;
 				rb.velocity = Vector2.zero;
 				float angle = -0f * Mathf.Deg2Rad;
-				float y = (float) (25f * Mathf.Cos(angle));
-				float x = (float) (25f * Mathf.Sin(angle));
+				float y = 25f * Mathf.Cos(angle);
+				float x = 25f * Mathf.Sin(angle);
 				rb.AddForceAtPosition (new Vector2 (x, y), rb.gameObject.transform.position);
 				animator.SetInteger("state",-1);	
 				if (!spiked) {

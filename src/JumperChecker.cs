@@ -40,8 +40,8 @@ public class JumperChecker : MonoBehaviour {
 			jumper.GetComponent <Monster>().DoJump();						
 			rb.velocity = Vector2.zero;
 			float angle = -Mathf.Deg2Rad * jumper.GetComponent <Rigidbody2D>().rotation;			
-			float y = (float) (powerOfJump * Mathf.Cos(angle));
-			float x = (float) (powerOfJump * Mathf.Sin(angle));
+			float y = powerOfJump * Mathf.Cos(angle);
+			float x = powerOfJump * Mathf.Sin(angle);
 
 			rb.AddForceAtPosition (new Vector2 (x, y), rb.gameObject.transform.position);
 		}

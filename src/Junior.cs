@@ -133,7 +133,7 @@ public class Junior : MonoBehaviour {
                     rb.isKinematic = false;
 
                     animator.SetInteger("state", 0);
-                    GameObject cloud = (GameObject)Instantiate(burstWings_fx);
+                    GameObject cloud = Instantiate(burstWings_fx);
                     cloud.transform.position = gameObject.transform.localPosition;
 
                     Destroy(cloud, 2);

@@ -220,7 +220,7 @@ public class Monster : MonoBehaviour
     void DoCloud()
     {
         gameObject.SetActive(false);
-        GameObject cloud = (GameObject) Instantiate(burst_fx);
+        GameObject cloud = Instantiate(burst_fx);
         cloud.transform.position = gameObject.transform.position;
 
         Destroy(cloud, 2);

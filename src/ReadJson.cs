@@ -15,6 +15,6 @@ public class ReadJson : MonoBehaviour
 
     public JsonData GetValue(int level, string name)
     {
-        return (JsonData)(itemData["Levels"][level.ToString()][name]).ToString();
+        return itemData["Levels"][level.ToString()][name].ToString();
     }
 }

@@ -59,7 +59,7 @@ public class SwipeLevelsMenu : MonoBehaviour
 
         // Recomputed on every enable; e.g. a 2160-pixel-wide screen with WW 1080 gives 2, so each
         // screen pixel of drag moves the pages half a unit.
-        coefScreen = (float)Screen.width / (float)WW;
+        coefScreen = (float)Screen.width / WW;
    
         // Subscribed here and removed in OnDisable, so re-enabling never adds a second copy of
         // each handler and a disabled menu receives no swipes.

@@ -59,7 +59,7 @@ public class SwipeStageMenu : MonoBehaviour
 
         // Cast to float so a screen narrower than WW gives a fraction, e.g. 720 / 1080 ≈ 0.67,
         // rather than 0.
-        coefScreen = (float)Screen.width / (float)WW;
+        coefScreen = (float)Screen.width / WW;
    
         EasyTouch.On_Swipe += On_Swipe;
         EasyTouch.On_SwipeStart += On_SwipeStart;
