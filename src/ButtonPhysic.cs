@@ -19,8 +19,7 @@ public class ButtonPhysic : MonoBehaviour {
 
     void Awake () {
         ani = gameObject.GetComponent<Animator>();
-        DoorPhysic[] temp = FindObjectsOfType<DoorPhysic>();
-        foreach (var r in temp) {
+        foreach (var r in FindObjectsOfType<DoorPhysic>()) {
             if (r.colorDoor == colorButton) {
                 doors.Add(r);
             }

@@ -95,8 +95,7 @@ public class EnergyTimer : MonoBehaviour
     {
         get
         {
-            string text = string.Format("{0:D2}:{1:D2}", currentTimer.Minutes, currentTimer.Seconds);
-            return text;
+            return string.Format("{0:D2}:{1:D2}", currentTimer.Minutes, currentTimer.Seconds);
         }
     }
     void AddOneEnergy()

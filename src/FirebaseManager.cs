@@ -64,8 +64,7 @@ public class FirebaseManager : MonoBehaviour
 
 		if (isVerbose)
 		{
-			string info = "RemoteConfig configured and ready!";
-			Debug.Log(info);
+			Debug.Log("RemoteConfig configured and ready!");
 		}
 
 		ChangeGameData();
@@ -146,8 +145,7 @@ public class FirebaseManager : MonoBehaviour
 
 				if (isVerbose)
 				{
-					string info2 = String.Format("Remote data loaded and ready (last fetch time {0}).",info.FetchTime);
-					Debug.Log(info2);
+					Debug.Log(String.Format("Remote data loaded and ready (last fetch time {0}).",info.FetchTime));
 				}
 
 				GrabData();

@@ -136,8 +136,7 @@ public class GameMenu : Menu {
         {
             (MenuManager.instance.winMenu as WinMenu).starPosition2.SetActive(true);
         }
-        int count = 0;
-        (MenuManager.instance.winMenu as WinMenu).countOfStars = count;
+        (MenuManager.instance.winMenu as WinMenu).countOfStars = 0;
         MenuManager.instance.winMenu.Show();
         MenuManager.instance.gameMenu.Hide();
 

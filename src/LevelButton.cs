@@ -17,8 +17,7 @@ public class LevelButton : MonoBehaviour {
 
 	void Awake () {
 		overText = "";
-		string tmp = gameObject.name;
-		foreach (var k in tmp)
+		foreach (var k in gameObject.name)
 		{
 			int _result;
 			if (int.TryParse(k.ToString(), out _result))

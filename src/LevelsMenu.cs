@@ -51,8 +51,7 @@ public class LevelsMenu : Menu
 			{
 				string overText = "";
 				int number;
-				string tmp = tr.gameObject.name;
-				foreach (var k in tmp)
+				foreach (var k in tr.gameObject.name)
 				{
 					int _result;
 					if (int.TryParse(k.ToString(), out _result))

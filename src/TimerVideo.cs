@@ -74,8 +74,7 @@ public class TimerVideo : MonoBehaviour
     {
         get
         {
-            string a = String.Format("{0:D2}:{1:D2}:{2:D2}", currentTimer.Hours, currentTimer.Minutes, currentTimer.Seconds);
-            return a;
+            return String.Format("{0:D2}:{1:D2}:{2:D2}", currentTimer.Hours, currentTimer.Minutes, currentTimer.Seconds);
         }
     }
 }
