@@ -24,8 +24,8 @@ public class CountSystem : MonoBehaviour {
 	}
 
 	void Update () {
-		foreach(CountObject obj in counts)
-			checkConditions(obj);
+		foreach(CountObject countObject in counts)
+			checkConditions(countObject);
 
 		clearList();
 	}

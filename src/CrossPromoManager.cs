@@ -107,11 +107,11 @@ public class CrossPromoManager : MonoBehaviour {
 		if (isOnAndro && skipDays <= ts.Days) {
 			linkToCrossPromo = ((itemData["CrossPromo"][ID]["link_android"])).ToString ();
 			urlTexture = ((itemData["CrossPromo"][ID]["image_android"])).ToString ();
-			WWW wwwImageMain2 = new WWW (urlTexture);
-			yield return wwwImageMain2;
-			Sprite sprite2 = Sprite.Create (wwwImageMain2.texture, new Rect (0, 0, wwwImageMain2.texture.width, wwwImageMain2.texture.height), new Vector2 (0.5f, 0.5f));
-			plate.sprite = sprite2;
-			if (wwwImageMain2.isDone) {
+			WWW wwwImageMain = new WWW (urlTexture);
+			yield return wwwImageMain;
+			Sprite sprite = Sprite.Create (wwwImageMain.texture, new Rect (0, 0, wwwImageMain.texture.width, wwwImageMain.texture.height), new Vector2 (0.5f, 0.5f));
+			plate.sprite = sprite;
+			if (wwwImageMain.isDone) {
 				loaded++;
 			}
 		} else {

@@ -189,11 +189,11 @@ public class GameManager : MonoBehaviour
 		var gameMenu = MenuManager.instance.gameMenu as GameMenu;
 		gameMenu.ShowAlarmy();
 		instance.countOfRestarts = 0;
-		string c = string.Format("Skipped_{0}_{1}", instance.currentStage, instance.currentLevel);
+		string eventName = string.Format("Skipped_{0}_{1}", instance.currentStage, instance.currentLevel);
 		Dictionary<string, object> param = new Dictionary<string, object>();
 		param.Add("stars", Progress.TotalStars(1));
 
-		AnalyticsManager.Send(c, param);
+		AnalyticsManager.Send(eventName, param);
 	}
 
 	public void GetStar()

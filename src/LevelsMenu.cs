@@ -62,11 +62,11 @@ public class LevelsMenu : Menu
 				number = int.Parse(overText);
 				if (number <= countOfLevels)
 				{
-					int temp = number + index * countOfLevels;
-					tr.gameObject.name = temp.ToString();
-					tr.gameObject.GetComponent<LevelButton>().numberOfLevel = temp;
+					int levelNumber = number + index * countOfLevels;
+					tr.gameObject.name = levelNumber.ToString();
+					tr.gameObject.GetComponent<LevelButton>().numberOfLevel = levelNumber;
 					tr.gameObject.GetComponent<LevelButton>().stage = stage;
-					tr.gameObject.GetComponent<LevelButton>().levelText.GetComponent<Text>().text = temp.ToString();
+					tr.gameObject.GetComponent<LevelButton>().levelText.GetComponent<Text>().text = levelNumber.ToString();
 				}
 				else tr.gameObject.SetActive(false);
 
@@ -334,8 +334,8 @@ public class LevelsMenu : Menu
 		{
 			float dragWay = (-(gesture.startPosition.x - gesture.position.x)) / coefScreen;
 			float moveStopper = (dragWay / coefScreen) / 2;
-			float sign = gesture.startPosition.x - gesture.position.x;
-			time = (WW - Mathf.Abs(sign)) / WW;
+			float dragDistance = gesture.startPosition.x - gesture.position.x;
+			time = (WW - Mathf.Abs(dragDistance)) / WW;
 			if (time < 0.5f)
 				time = 0.5f;
 
@@ -345,7 +345,7 @@ public class LevelsMenu : Menu
 				if (curToggle == 0)
 				{
 
-					if (sign < 0)
+					if (dragDistance < 0)
 						levelsMenu.transform.localPosition = new Vector3(
 						-(WW * (curToggle)) + moveStopper,
 						levelsMenu.transform.localPosition.y,
@@ -358,7 +358,7 @@ public class LevelsMenu : Menu
 				}
 				else if (curToggle == countOfStages - 1)
 				{
-					if (sign > 0)
+					if (dragDistance > 0)
 						levelsMenu.transform.localPosition = new Vector3(
 						-(WW * (curToggle)) + moveStopper,
 						levelsMenu.transform.localPosition.y,

@@ -82,13 +82,13 @@ public class MenuManager : MonoBehaviour
 	IEnumerator c_GoToNextStage()
 	{
 		GetLevelMenu().Show();
-		int t = GameManager.instance.currentStage;
+		int stage = GameManager.instance.currentStage;
 		yield return new WaitForSeconds(1f);
 		(GetLevelMenu() as LevelsMenu).BT_Back();
 		yield return new WaitForSeconds(1f);
 		(stageMenu as StageMenu).BT_Right();
 		yield return new WaitForSeconds(0.5f);
-		if (Progress.GetTale(t) == false) (stageMenu as StageMenu).stages[t].GetComponent<Stage>().locker.GetComponent<Animator>().SetInteger("state", 1);
+		if (Progress.GetTale(stage) == false) (stageMenu as StageMenu).stages[stage].GetComponent<Stage>().locker.GetComponent<Animator>().SetInteger("state", 1);
 	}
 
 	public Menu GetLevelMenu()

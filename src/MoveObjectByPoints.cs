@@ -36,7 +36,7 @@ public class MoveObjectByPoints : MonoBehaviour {
         }
     }
 
-    void Foo()
+    void UpdateVelocity()
     {
         if (inPont)
         {
@@ -82,7 +82,7 @@ public class MoveObjectByPoints : MonoBehaviour {
     {
         if (points.Count > 0)
         {
-            Foo();
+            UpdateVelocity();
             Vector2 pos =transform.position + velocity * Time.fixedDeltaTime;
             Vector2 position = new Vector2(pos.x + 0.001f, pos.y + 0.001f);
             rb.MovePosition(position);

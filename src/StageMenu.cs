@@ -446,8 +446,8 @@ public class StageMenu :Menu {
             float diff = -(gesture.startPosition.x - gesture.position.x) / coefScreen;
             float changeLim = (diff / coefScreen) / 2;
 
-            float tempdiff = (gesture.startPosition.x - gesture.position.x);
-            time = (WW - Mathf.Abs(tempdiff)) / WW;
+            float dragDistance = (gesture.startPosition.x - gesture.position.x);
+            time = (WW - Mathf.Abs(dragDistance)) / WW;
             if (time < 0.5f) time = 0.5f;
 
 
@@ -458,14 +458,14 @@ public class StageMenu :Menu {
                 {
                     if (curToggle == 0)
                     {
-                        if (tempdiff < 0)
+                        if (dragDistance < 0)
                             stageMenu.transform.localPosition = new Vector3((-WW * curToggle) + changeLim, stageMenu.transform.localPosition.y, stageMenu.transform.localPosition.z);
                         else
                             stageMenu.transform.localPosition = new Vector3((-WW * curToggle) + diff, stageMenu.transform.localPosition.y, stageMenu.transform.localPosition.z);
                     }
                     else if (curToggle == countOfStages)
                     {
-                        if (tempdiff > 0)
+                        if (dragDistance > 0)
                             stageMenu.transform.localPosition = new Vector3((-WW * curToggle) + changeLim, stageMenu.transform.localPosition.y, stageMenu.transform.localPosition.z);
                         else
                             stageMenu.transform.localPosition = new Vector3((-WW * curToggle) + diff, stageMenu.transform.localPosition.y, stageMenu.transform.localPosition.z);

@@ -142,11 +142,11 @@ public class SwipeLevelsMenu : MonoBehaviour
             // becomes -50; used to resist dragging past the ends.
             float realLimitedPosition = ((realPosition / coefScreen) / 2);
 
-            float temp = gesture.startPosition.x - gesture.position.x;
+            float dragDistance = gesture.startPosition.x - gesture.position.x;
 
             // Shrinks from 1 toward 0 as the drag grows and is floored at 0.5; e.g. WW 1080 and an
             // 810-pixel drag give 0.25, raised to 0.5.
-            time = ((WW - Mathf.Abs(temp)) / WW);
+            time = ((WW - Mathf.Abs(dragDistance)) / WW);
 
             if (time < 0.5f)
             {
@@ -159,9 +159,9 @@ public class SwipeLevelsMenu : MonoBehaviour
             {
                 if(scriptMenu.curToggle == 0)
                 {
-                    // On the first page a rightward drag (temp < 0) has no page to reveal, so it
+                    // On the first page a rightward drag (dragDistance < 0) has no page to reveal, so it
                     // uses the reduced offset; a leftward drag follows the finger.
-                    if (temp< 0)
+                    if (dragDistance< 0)
                     {
                         menus.transform.localPosition = new Vector3(-WW * scriptMenu.curToggle + realLimitedPosition, menus.transform.localPosition.y, menus.transform.localPosition.z);
                     }
@@ -174,7 +174,7 @@ public class SwipeLevelsMenu : MonoBehaviour
                 {
                     // On the last page, index countOfStages - 1, the leftward drag is the one held
                     // back.
-                    if (temp > 0)
+                    if (dragDistance > 0)
                     {
                         menus.transform.localPosition = new Vector3(-WW * scriptMenu.curToggle + realLimitedPosition, menus.transform.localPosition.y, menus.transform.localPosition.z);
                     }

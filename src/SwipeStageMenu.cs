@@ -144,10 +144,10 @@ public class SwipeStageMenu : MonoBehaviour
             // coefScreen 2 quarters it.
             float realLimitedPosition = ((realPosition / coefScreen) / 2);
 
-            float temp = gesture.startPosition.x - gesture.position.x;
+            float dragDistance = gesture.startPosition.x - gesture.position.x;
 
             // Remaining fraction of one page width, floored at 0.5 below.
-            time = ((WW - Mathf.Abs(temp)) / WW);
+            time = ((WW - Mathf.Abs(dragDistance)) / WW);
 
             if (time < 0.5f)
             {
@@ -160,7 +160,7 @@ public class SwipeStageMenu : MonoBehaviour
             {
                 if(scriptMenu.curToggle == 0)
                 {
-                    if (temp< 0)
+                    if (dragDistance< 0)
                     {
                         menus.transform.localPosition = new Vector3(-WW * scriptMenu.curToggle + realLimitedPosition, menus.transform.localPosition.y, menus.transform.localPosition.z);
                     }
@@ -171,9 +171,9 @@ public class SwipeStageMenu : MonoBehaviour
                 }
                 else if(scriptMenu.curToggle == countOfStages)
                 {
-                    // At the right edge a leftward drag (temp > 0) uses the damped offset, so the
+                    // At the right edge a leftward drag (dragDistance > 0) uses the damped offset, so the
                     // last page moves only part of the finger's distance.
-                    if (temp > 0)
+                    if (dragDistance > 0)
                     {
                         menus.transform.localPosition = new Vector3(-WW * scriptMenu.curToggle + realLimitedPosition, menus.transform.localPosition.y, menus.transform.localPosition.z);
                     }

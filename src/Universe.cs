@@ -64,9 +64,9 @@ public class Universe : MonoBehaviour {
 		// offers no pop star and starts at 0.
 		if (FindObjectOfType<CountOfPops> () != null) {
 			isPopStar = true;
-			CountOfPops a = FindObjectOfType<CountOfPops> ();
-			countOfPops = a.countOfPop;
-			a.gameObject.SetActive (false);
+			CountOfPops countOfPopsObject = FindObjectOfType<CountOfPops> ();
+			countOfPops = countOfPopsObject.countOfPop;
+			countOfPopsObject.gameObject.SetActive (false);
 		} else {
 			isPopStar = false;
 			countOfPops = 0;
@@ -236,14 +236,14 @@ public class Universe : MonoBehaviour {
 					// One star for winning, one if the budget was kept and one for the cookie.
 					// Budget 5 with 5 pops leaves 0, which earns the star; 7 pops leaves -2, which
 					// does not.
-					int a = 1;
+					int stars = 1;
 					if (countOfPops >= 0) {
-						a++;
+						stars++;
 					}
 					if (cookieCollected) {
-						a++;
+						stars++;
 					}
-					(MenuManager.instance.winMenu as WinMenu).countOfStars = a;
+					(MenuManager.instance.winMenu as WinMenu).countOfStars = stars;
 					
 					MenuManager.instance.winMenu.Show ();
 					MenuManager.instance.gameMenu.Hide ();

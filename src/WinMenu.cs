@@ -191,17 +191,17 @@ public class WinMenu : Menu
 		}
 
 		if (GameManager.instance.currentStage == 4 && GameManager.instance.currentLevel == 30) {
-			string stage3_Complete = "stage4_Complete";							
-		    Dictionary<string, object> dictStage3 = new Dictionary<string, object>();		            
-		    dictStage3.Add("coins",Progress.Coins);
-		    AnalyticsManager.Send(stage3_Complete,dictStage3);
+			string stage4_Complete = "stage4_Complete";							
+		    Dictionary<string, object> dictStage4 = new Dictionary<string, object>();		            
+		    dictStage4.Add("coins",Progress.Coins);
+		    AnalyticsManager.Send(stage4_Complete,dictStage4);
 		}
 
 		if (GameManager.instance.currentStage == 5 && GameManager.instance.currentLevel == 30) {
-			string stage3_Complete = "stage5_Complete";							
-		    Dictionary<string, object> dictStage3 = new Dictionary<string, object>();		            
-		    dictStage3.Add("coins",Progress.Coins);
-		    AnalyticsManager.Send(stage3_Complete,dictStage3);
+			string stage5_Complete = "stage5_Complete";							
+		    Dictionary<string, object> dictStage5 = new Dictionary<string, object>();		            
+		    dictStage5.Add("coins",Progress.Coins);
+		    AnalyticsManager.Send(stage5_Complete,dictStage5);
 		}
 	}
 
