@@ -298,16 +298,13 @@ public class GameManager : MonoBehaviour
 	{
 		yield return new WaitForSecondsRealtime(0.1f);
 
-		do
+		if (ao.isDone)
 		{
-			if (ao.isDone)
-			{
-				MenuManager.instance.shutter.Hide(0.03f, t_Load);
-			} else
-			{
-				StartCoroutine(CheckIfUnloaded(ao));
-			}
-		} while (false);
+			MenuManager.instance.shutter.Hide(0.03f, t_Load);
+		} else
+		{
+			StartCoroutine(CheckIfUnloaded(ao));
+		}
 	}
 
 	#endregion
