@@ -6,7 +6,7 @@ public class Attachment : MonoBehaviour {
 	public GameObject attachement;
 
 	public void AddAttachementOnScene () {
-		GameObject temp = Instantiate(attachement);
-		temp.transform.position = gameObject.transform.position;
+		GameObject spawned = Instantiate(attachement);
+		spawned.transform.position = gameObject.transform.position;
 	}
 }

@@ -52,10 +52,10 @@ public class EnergyTimer : MonoBehaviour
 
     void ManualUpdate()
     {
-        int tempVal = GameManager.instance.countOfEnergy - Progress.Energy;
-        if(tempVal > 0)
+        int missingEnergy = GameManager.instance.countOfEnergy - Progress.Energy;
+        if(missingEnergy > 0)
         {
-            for(int i = tempVal; i >= 1; i--)
+            for(int i = missingEnergy; i >= 1; i--)
             {
                 var currentTimerTemp = startFromTime.AddMinutes(i * GameManager.instance.timeToRestoreEnergy).Subtract(DateTime.Now);
                 if (currentTimerTemp.TotalSeconds <= 0)

@@ -11,9 +11,9 @@ public class Hat : MonoBehaviour {
 	public void Destroy () {
 		SocialManager.instance.ReportAchievemnt("MadHat");
 		gameObject.SetActive(false);
-		GameObject t = Instantiate(hat_destroing_fx);
-		t.transform.position = gameObject.transform.position;
-		Destroy(t,1f);
+		GameObject fx = Instantiate(hat_destroing_fx);
+		fx.transform.position = gameObject.transform.position;
+		Destroy(fx,1f);
 	}
 
 	void OnMouseDown () {

@@ -43,9 +43,9 @@ public class Junior : MonoBehaviour {
             Universe.instance.isDoings = true;
             rb.velocity = Vector2.zero;
             float angle = -0.0f;
-            float AddSpeedHorizontal = 25f * Mathf.Cos(angle);
-            float AddSpeedVertical = 25f * Mathf.Sin(angle);
-            rb.AddForceAtPosition(new Vector2(AddSpeedVertical, AddSpeedHorizontal), rb.gameObject.transform.position);
+            float AddSpeedVertical = 25f * Mathf.Cos(angle);
+            float AddSpeedHorizontal = 25f * Mathf.Sin(angle);
+            rb.AddForceAtPosition(new Vector2(AddSpeedHorizontal, AddSpeedVertical), rb.gameObject.transform.position);
             animator.SetInteger("state", -1);
             if (!spiked)
             {

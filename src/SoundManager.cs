@@ -292,8 +292,7 @@ public class SoundManager : MonoBehaviour {
 	}
 //для доступа из вне
 	public static void Click() {
-		string _name = "button_" + Random.Range(1,3);
-		PlaySfx (_name);
+		PlaySfx ("button_" + Random.Range(1,3));
 	}
 //для доступа из вне
 	public static void PlaySfx(string name,float v=1.0f,string ID="sound",bool loop=false,int channel=1)

@@ -109,10 +109,10 @@ public class Universe : MonoBehaviour {
 			GameManager.instance.SetActiveScene ();
 			MenuManager.instance.shutter.Hide (0f);
 			// For example, stage 2 level 5 gives the event name "Level_2_5".
-			string currStage = "Level_" + GameManager.instance.currentStage + "_" + GameManager.instance.currentLevel;
+			string eventName = "Level_" + GameManager.instance.currentStage + "_" + GameManager.instance.currentLevel;
 			Dictionary<string, object> par = new Dictionary<string, object> ();
 			par.Add("stars", Progress.TotalStars(1));
-			AnalyticsManager.Send(currStage, par);
+			AnalyticsManager.Send(eventName, par);
 
 			canTap = true;
 			Time.timeScale = 1f;

@@ -29,50 +29,50 @@ public class WinMenu : Menu
 	private List<GameObject> fxs = new List<GameObject>();
 	public override void Show ()
 	{		
-		List<int> c = new List<int>();
+		List<int> stars = new List<int>();
 		Universe.instance.canTap = false;
 		Time.timeScale = 0f;
 		savedCoins = Progress.LoadLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,"coins");	
 		oneMoreStar.SetActive(false);
 		if (countOfStars == 0) {
-			c.Add(0);
-			c.Add(0);
-			c.Add(0);
+			stars.Add(0);
+			stars.Add(0);
+			stars.Add(0);
 			coins = 0;
 			completeText.text = LocalisationManager.GetValue("win_0");
 			ShowOneMoreStar();
 		} else if (countOfStars == 1) {
-			c.Add(1);
-			c.Add(0);
-			c.Add(0);
+			stars.Add(1);
+			stars.Add(0);
+			stars.Add(0);
 			completeText.text = LocalisationManager.GetValue("win_1");
 			coins = 2;
 			ShowOneMoreStar();
 		} else if (countOfStars == 2) {
-			c.Add(1);
-			c.Add(1);
-			c.Add(0);
+			stars.Add(1);
+			stars.Add(1);
+			stars.Add(0);
 			completeText.text = LocalisationManager.GetValue("win_2");
 			coins = 6;
 			ShowOneMoreStar();
 		} else if (countOfStars == 3) {
-			c.Add(1);
-			c.Add(1);
-			c.Add(1);
+			stars.Add(1);
+			stars.Add(1);
+			stars.Add(1);
 			completeText.text = LocalisationManager.GetValue("win_3");
 			coins = 10;
 		}					
-		if (Progress.LoadLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,"star1") == 0 && c[0] == 1) {
+		if (Progress.LoadLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,"star1") == 0 && stars[0] == 1) {
 			shouldStar1 = true;
 		}else {
 			shouldStar1 = false;
 		}
-		if (Progress.LoadLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,"star2") == 0 && c[1] == 1) {
+		if (Progress.LoadLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,"star2") == 0 && stars[1] == 1) {
 			shouldStar2 = true;
 		}else {
 			shouldStar2 = false;
 		}
-		if (Progress.LoadLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,"star3") == 0 && c[2] == 1) {
+		if (Progress.LoadLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,"star3") == 0 && stars[2] == 1) {
 			shouldStar3 = true;
 		}else {
 			shouldStar3 = false;
@@ -92,7 +92,7 @@ public class WinMenu : Menu
 		coinAnimation.time = 0.5f;
 		coinAnimation.Reset();
 
-		Progress.SaveLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,true,c,0,coins);
+		Progress.SaveLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,true,stars,0,coins);
 		SendAnalytics();		
 
 		ManualUpdate();
@@ -106,30 +106,30 @@ public class WinMenu : Menu
 	}
 
     public void GetOneMoreStar() {
-    	List<int> c = new List<int>();
+    	List<int> stars = new List<int>();
 		if (countOfStars == 0) {
-			c.Add(1);
-			c.Add(0);
-			c.Add(0);				
+			stars.Add(1);
+			stars.Add(0);
+			stars.Add(0);				
 			star1.SetInteger("state",1);			
 			DoEffect(star1.gameObject);
 		}else if (countOfStars == 1) {
-			c.Add(1);
-			c.Add(1);
-			c.Add(0);		
+			stars.Add(1);
+			stars.Add(1);
+			stars.Add(0);		
 			star2.SetInteger("state",1);			
 			DoEffect(star2.gameObject);		
 
 		}else if (countOfStars == 2) {
-			c.Add(1);
-			c.Add(1);
-			c.Add(1);			
+			stars.Add(1);
+			stars.Add(1);
+			stars.Add(1);			
 			star3.SetInteger("state",1);			
 			DoEffect(star3.gameObject);
 			oneMoreStar.SetActive(false);
 		}
 			
-		Progress.SaveLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,true,c,0,coins);
+		Progress.SaveLevel(GameManager.instance.currentStage,GameManager.instance.currentLevel,true,stars,0,coins);
 		countOfStars++;
 	    StartCoroutine(CheckAwards());	 
     }
